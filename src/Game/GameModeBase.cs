@@ -206,7 +206,7 @@ namespace Game
                 // GameComplete runs first so the phase is Complete before the boards exit and
                 // hide.
                 GameComplete();
-                Lineboard.Ins.Exit();
+                Lineboard.Ins.Exit(null, null);
                 Lineboard.Ins.RefreshLine();
                 Chessboard.Ins.PlayHideAnima();
                 Lineboard.Ins.PlayHideAnima();

@@ -286,7 +286,7 @@ namespace UI
                             CellItem cell = result[j];
                             // Only cells held by another colour need freeing; bridges are skipped
                             // because two colours can cross there.
-                            if (cell.Type == CellType.Dot && cell.Status == CellStatus.Pass&&cell.ColorIndex != i&&!cell.IsBridge)
+                            if (cell.Type == CellType.Path && cell.Status == CellStatus.Pass&&cell.ColorIndex != i&&!cell.IsBridge)
                             {
                                 List<CellItem> paths2 = Chessboard.Ins.Paths[cell.ColorIndex];
                                 int index = paths2.IndexOf(cell);

@@ -72,14 +72,14 @@ namespace GardeTor.SDK
         }
 
         /// <summary>
-        /// Normal login goes through the one-argument Java login. Other types send the type's
+        /// Channel login goes through the one-argument Java login. Other types send the type's
         /// integer value together with the account.
         /// </summary>
         public override void Login(SdkLoginType type, string account, Action<bool> onDone = null)
         {
             switch (type)
             {
-                case SdkLoginType.Normal:
+                case SdkLoginType.Channel:
                     Login(account, onDone);
                     break;
 

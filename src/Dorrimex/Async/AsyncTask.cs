@@ -1,0 +1,48 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Dorrimex.Async
+{
+    /// <summary>
+    /// Steps run in order: each step's action runs once the step before it says it is done; the
+    /// check is made once a frame.
+    /// </summary>
+    public class AsyncTask
+    {
+        private class Runner : MonoBehaviour
+        {
+        }
+
+        private static Runner _runner;
+        private readonly List<KeyValuePair<Action, Func<bool>>> _steps = new List<KeyValuePair<Action, Func<bool>>>();
+
+        public AsyncTask Append(Action action, Func<bool> isDone)
+        {
+            _steps.Add(new KeyValuePair<Action, Func<bool>>(action, isDone));
+            return this;
+        }
+
+        public void Execute()
+        {
+            if (_runner == null)
+            {
+                _runner = new GameObject("AsyncTask").AddComponent<Runner>();
+            }
+            _runner.StartCoroutine(_execute());
+        }
+
+        private IEnumerator _execute()
+        {
+            foreach (var step in _steps)
+            {
+                step.Key();
+                while (!step.Value())
+                {
+                    yield return null;
+                }
+            }
+        }
+    }
+}
