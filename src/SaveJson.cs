@@ -65,18 +65,22 @@ public class SaveJson : ISave
         if (data != null) return data;
 
         var text = GetTextAsset(module);
-        data = JObject.Parse(text);
+        data = text != null ? JObject.Parse(text) : new JObject();
+        _saveJson[module] = data;
         return data;
     }
 
     private void SetJson(string moudle, JObject json)
     {
+        _saveJson[moudle] = json;
+        SetTextAsset(moudle, json.ToString());
     }
 
     public void Set<T>(string module, string key, T value)
     {
-        var saveKey = module + "." + key;
-        Set(saveKey, value);
+        var data = GetJson(module);
+        data[key] = value == null ? Newtonsoft.Json.Linq.JValue.CreateNull() : Newtonsoft.Json.Linq.JToken.FromObject(value);
+        SetJson(module, data);
     }
 
     public void Set<T>(string key, T value)
@@ -86,8 +90,8 @@ public class SaveJson : ISave
 
     public T Get<T>(string module, string key, T defaultValue = default(T))
     {
-        var saveKey = module + "." + key;
-        return Get(saveKey, default(T));
+        var token = GetJson(module)[key];
+        return token != null ? token.ToObject<T>() : defaultValue;
     }
 
     public T Get<T>(string key, T defaultValue = default(T))
@@ -99,6 +103,7 @@ public class SaveJson : ISave
     {
         var data = GetJson(moudule);
         data.Remove(key);
+        SetJson(moudule, data);
     }
 
     public void Delete(string key)
@@ -108,12 +113,19 @@ public class SaveJson : ISave
 
     public void Clear()
     {
-        PlayerPrefs.DeleteAll();
-        PlayerPrefs.Save();
+        foreach (var file in Directory.GetFiles(Application.persistentDataPath, "*.sav"))
+        {
+            File.Delete(file);
+        }
+        _saveText.Clear();
+        _saveJson.Clear();
     }
 
     public void Save()
     {
-        PlayerPrefs.Save();
+        foreach (var pair in _saveJson)
+        {
+            SetTextAsset(pair.Key, pair.Value.ToString());
+        }
     }
 }
