@@ -249,7 +249,10 @@ namespace Game
             if (Mode == GameMode.Normal)
             {
                 Level.PassLevel();
-                Level.BestMoveCount = MoveCount;
+                if (MoveCount < Level.BestMoveCount)
+                {
+                    Level.BestMoveCount = MoveCount;
+                }
                 // BestPlay means one move per path. For example, 5 colors solved in 5 moves.
                 Level.BestPlay = Level.BestMoveCount == Level.Colors.Count;
             }
