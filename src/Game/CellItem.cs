@@ -87,7 +87,7 @@ namespace Game
 
             if (MirrorItem != null && !IsMirror)
             {
-                MirrorItem.PlayHideAnima(delayTime);
+                MirrorItem.PlayShowAnima(delayTime);
             }
         }
 
