@@ -100,7 +100,28 @@ namespace Player
             return text != null && text.text.Length > 0 ? text.text : go.name;
         }
 
-        /// <summary>Objects that take a touch and that a touch at their centre reaches.</summary>
+        /// <summary>
+        /// Where a touch reaches the object: its centre, else another spot inside it that
+        /// nothing covers; null where nothing of it can be touched.
+        /// </summary>
+        static Vector2? TouchPoint(GameObject go)
+        {
+            var rect = (RectTransform)go.transform;
+            var size = Vector3.Scale(rect.lossyScale, rect.sizeDelta);
+            foreach (var fx in new[] { 0f, -1 / 3f, 1 / 3f })
+            {
+                foreach (var fy in new[] { 0f, 1 / 3f, -1 / 3f })
+                {
+                    var p = (Vector2)rect.position + new Vector2(size.x * fx, size.y * fy);
+                    if (p.x < 0 || p.y < 0 || p.x > UnityEngine.Screen.width || p.y > UnityEngine.Screen.height) continue;
+                    var hit = EventSystem.current.RaycastTop(p);
+                    if (ExecuteEvents.GetEventHandler<IPointerDownHandler>(hit) == go) return p;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>Objects that take a touch and that a touch reaches.</summary>
         public static List<GameObject> Clickables()
         {
             var list = new List<GameObject>();
@@ -110,9 +131,7 @@ namespace Player
                 {
                     var go = listener.gameObject;
                     if (!listener.isActiveAndEnabled || (listener.onClick == null && listener.onDown == null && listener.onUp == null)) continue;
-                    if (!Visible(go)) continue;
-                    var hit = EventSystem.current.RaycastTop(go.transform.position);
-                    if (ExecuteEvents.GetEventHandler<IPointerDownHandler>(hit) == go) list.Add(go);
+                    if (Visible(go) && TouchPoint(go) != null) list.Add(go);
                 }
             }
             return list;
@@ -148,7 +167,7 @@ namespace Player
         {
             var go = Find(label);
             if (go == null) return "nothing called '" + label + "' to click here";
-            Vector2 p = go.transform.position;
+            var p = TouchPoint(go).Value;
             Input.Press(p);
             Host.RunFrame(Frame);
             Input.Release(p);
@@ -159,7 +178,7 @@ namespace Player
         {
             var go = Find(label);
             if (go == null) return "nothing called '" + label + "' to swipe here";
-            Vector2 start = go.transform.position;
+            var start = TouchPoint(go).Value;
             Input.Press(start);
             const int steps = 10;
             for (int i = 1; i <= steps; i++)
@@ -243,6 +262,14 @@ namespace Player
             return cell.IsBridge ? "+" : ".";
         }
 
+        /// <summary>What the copy of a warp cell drawn past the far edge shows.</summary>
+        static string Mirror(Chessboard board, CellItem cell)
+        {
+            var mirror = cell.MirrorItem;
+            if (mirror == null) return "?";
+            return mirror.Status == CellStatus.Pass && mirror.Type != CellType.Node ? Letter(mirror.ColorIndex) : Token(board, cell);
+        }
+
         static string Board()
         {
             var board = ActiveBoard;
@@ -284,11 +311,10 @@ namespace Player
             foreach (var cell in board.ItemList)
             {
                 if (cell.IsBridge) sb.AppendLine(string.Format("bridge {0},{1}: {2}", cell.X, cell.Y, Token(board, cell)));
-                if (cell.IsCross && cell.MirrorItem != null)
+                var partner = cell.CrossItem;
+                if (partner != null && board.ItemList.IndexOf(cell) < board.ItemList.IndexOf(partner))
                 {
-                    var mirror = cell.MirrorItem;
-                    var shown = mirror.Status == CellStatus.Pass && mirror.Type != CellType.Node ? Letter(mirror.ColorIndex) : Token(board, cell);
-                    sb.AppendLine(string.Format("warp {0},{1} <-> {2},{3}: {4} also shows past the far edge", cell.X, cell.Y, cell.CrossItem.X, cell.CrossItem.Y, shown));
+                    sb.AppendLine(string.Format("warp {0},{1} <-> {2},{3}, mirror cells past the edges: {4} {5}", cell.X, cell.Y, partner.X, partner.Y, Mirror(board, cell), Mirror(board, partner)));
                 }
             }
             return sb.ToString().TrimEnd();

@@ -108,6 +108,12 @@ namespace Player
             return layer;
         }
 
+        /// <summary>A mixer group whose volume the mixer exposes as NAMEVolume.</summary>
+        static AudioMixerGroup Group(AudioMixer mixer, string name)
+        {
+            return new AudioMixerGroup { name = name, audioMixer = mixer, volumeParameter = name + "Volume" };
+        }
+
         static AudioClip Clip(string name) { return Resources.Load<AudioClip>(name); }
 
         /// <summary>A coin button: plays a rewarded video for coins and shows the coins.</summary>
@@ -186,11 +192,11 @@ namespace Player
 
             var sfx = Add<SfxManager>(managers);
             sfx.Mixer = new AudioMixer { name = "Mixer" };
-            sfx.BGMGroup = new AudioMixerGroup { name = "BGM" };
-            sfx.BGSGroup = new AudioMixerGroup { name = "BGS" };
-            sfx.SEGroup = new AudioMixerGroup { name = "SE" };
-            sfx.MEGroup = new AudioMixerGroup { name = "ME" };
-            sfx.VoiceGroup = new AudioMixerGroup { name = "Voice" };
+            sfx.BGMGroup = Group(sfx.Mixer, "BGM");
+            sfx.BGSGroup = Group(sfx.Mixer, "BGS");
+            sfx.SEGroup = Group(sfx.Mixer, "SE");
+            sfx.MEGroup = Group(sfx.Mixer, "ME");
+            sfx.VoiceGroup = Group(sfx.Mixer, "Voice");
 
             var sound = Add<SoundManager>(managers);
             sound.SE_Flows = new List<AudioClip>();

@@ -26,7 +26,18 @@ namespace UnityEngine
 
         public bool isPlaying { get; private set; }
 
-        string Group { get { return outputAudioMixerGroup != null ? outputAudioMixerGroup.name : "no group"; } }
+        /// <summary>The group, and its exposed volume where that is turned down.</summary>
+        string Group
+        {
+            get
+            {
+                var group = outputAudioMixerGroup;
+                if (group == null) return "no group";
+                float volume = 0;
+                if (group.audioMixer != null && group.volumeParameter != null) group.audioMixer.GetFloat(group.volumeParameter, out volume);
+                return group.name + (volume < 0 ? string.Format(System.Globalization.CultureInfo.InvariantCulture, " at {0:0.#} dB", volume) : "");
+            }
+        }
 
         public void Play()
         {
@@ -52,6 +63,10 @@ namespace UnityEngine.Audio
 {
     public class AudioMixerGroup : Object
     {
+        public AudioMixer audioMixer;
+
+        /// <summary>The mixer's exposed parameter that sets this group's volume in dB.</summary>
+        public string volumeParameter;
     }
 
     /// <summary>Exposed float parameters by name; one never set reads 0 dB.</summary>
