@@ -257,6 +257,7 @@ namespace GardeTor.AD
 
         public override void ShowRewardedVideo(Action<bool> callback)
         {
+            OnRewardVideo = callback;
             Invoke("showRewardedVideo");
         }
 
