@@ -277,7 +277,7 @@ namespace Player
             var game = GameModeBase.Ins;
             var sb = new StringBuilder();
             sb.AppendLine(string.Format("board {0}x{1} {2}  flows {3}/{4}  moves {5}  lines {6}", board.Width, board.Height, board.Edge, game.CompletePathCount, game.PathCount, game.MoveCount, Lineboard.Ins.Lines.Count));
-            sb.AppendLine("   " + string.Concat(Enumerable.Range(0, board.Width).Select(x => (x % 10) + " ")));
+            sb.AppendLine("   " + string.Join(" ", Enumerable.Range(0, board.Width).Select(x => x % 10)));
             if (board.Edge == EdgeType.Hexagon)
             {
                 for (int y = 0; y < board.Height; y++)

@@ -40,6 +40,38 @@ namespace Tests
             return string.Join("\n", lines.Select(Commands.Run));
         }
 
+        /// <summary>
+        /// Opens a level from the main screen as a player does, first opening it (and its
+        /// chapter) through the game's own unlock.
+        /// </summary>
+        public string OpenLevel(string chapterName, int number)
+        {
+            var chapter = Game.GameData.Ins.Chapters.First(c => c.Name == chapterName);
+            chapter.UnLock();
+            var level = chapter.LevelList[number - 1];
+            level.Lock = false;
+            Run("click BtnStart", "click " + chapterName);
+            for (int page = 0; page < chapter.SectionList.FindIndex(s => s.Contains(level)); page++)
+            {
+                Run("swipe " + chapter.SectionList[page][0].ChapterIndex + 1 + " -400 0");
+            }
+            return Run("click " + number, "show");
+        }
+
+        /// <summary>Draws each line of the level's solution with a finger.</summary>
+        public string Solve()
+        {
+            var level = Game.GameModeBase.Ins.Level;
+            return Run(level.Result.Select(Drag).ToArray());
+        }
+
+        /// <summary>"x,y,x,y" as a drag command through those cells.</summary>
+        public static string Drag(string cells)
+        {
+            var v = cells.Split(',');
+            return "drag " + string.Join(" ", Enumerable.Range(0, v.Length / 2).Select(i => v[2 * i] + "," + v[2 * i + 1]));
+        }
+
         /// <summary>The log lines since the mark, and a new mark.</summary>
         public string Log()
         {
