@@ -21,6 +21,7 @@ namespace Tests
         {
             Application.platform = platform;
             Application.persistentDataPath = DataPath;
+            GoogleMobileAds.Api.MobileAds.Offline = false;
             Start();
         }
 
@@ -29,7 +30,6 @@ namespace Tests
         {
             Host.Reset();
             typeof(SaveData).GetField("_saveImpl", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-            GoogleMobileAds.Api.MobileAds.Offline = false;
             _logStart = Debug.History.Count;
             Scene.Load();
         }
@@ -37,7 +37,7 @@ namespace Tests
         /// <summary>Runs the command lines and gives back what they showed.</summary>
         public string Run(params string[] lines)
         {
-            return string.Join("\n", lines.Select(Commands.Run));
+            return string.Join("\n", lines.Select(Commands.Run).Where(o => o.Length > 0));
         }
 
         /// <summary>
