@@ -149,7 +149,12 @@ namespace Game
         public override void GameCheck()
         {
             // The base check is not called, so unfilled cells do not blink and solving one level
-            // does not end the run.
+            // does not end the run. A solved level is counted once: later checks during the
+            // pause before the next level find the phase no longer Gaming.
+            if (Phase != GamePhase.Gaming)
+            {
+                return;
+            }
             int completePathCount;
             var isComplete = LinkCore.CheckComplete(Chessboard.Ins, out completePathCount);
             CompletePathCount = completePathCount;
