@@ -14,7 +14,7 @@ namespace Game
         /// 3 left. Hexagon: 0 up, 1 upper right, 2 lower right, 3 down, 4 lower left, 5 upper left;
         /// odd columns sit half a cell lower than even ones.
         /// </summary>
-        public static int GetDirection(CellItem from, CellItem to)
+        private static int GetDirection(CellItem from, CellItem to)
         {
             int dx = to.X - from.X, dy = to.Y - from.Y;
             if (from.Edge == EdgeType.Hexagon)

@@ -23,7 +23,7 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
 
-        public static string Folder { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
+        static string Folder { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
         static string FindFile(string name, params string[] extensions)
         {
@@ -75,7 +75,6 @@ namespace UnityEngine
     public enum RuntimePlatform
     {
         LinuxPlayer,
-        WindowsEditor,
         Android,
         IPhonePlayer
     }
@@ -191,12 +190,6 @@ namespace UnityEngine
         readonly Dictionary<string, int> m_Integers = new Dictionary<string, int>();
 
         public void SetInteger(string name, int value) { m_Integers[name] = value; }
-
-        public int GetInteger(string name)
-        {
-            int value;
-            return m_Integers.TryGetValue(name, out value) ? value : 0;
-        }
     }
 
     /// <summary>Nothing is drawn here: playing a particle system shows as a log line.</summary>

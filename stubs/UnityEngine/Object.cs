@@ -624,7 +624,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float fixedUnscaledDeltaTime { get { return 0.02f; } }
-        public static float time { get { return (float)s_Time; } }
         public static int frameCount { get; internal set; }
     }
 

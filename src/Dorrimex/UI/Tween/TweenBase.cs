@@ -16,11 +16,6 @@ namespace Dorrimex.UI.Tween
         private float _time;
         private bool _playing;
 
-        public bool IsPlaying
-        {
-            get { return _playing; }
-        }
-
         /// <summary>
         /// Puts the value back to From and the clock to the start.
         /// </summary>
