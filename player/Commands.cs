@@ -160,7 +160,8 @@ namespace Player
 
         static GameObject Find(string label)
         {
-            return Clickables().FirstOrDefault(go => Label(go) == label) ?? Clickables().FirstOrDefault(go => go.name == label);
+            var clickables = Clickables();
+            return clickables.FirstOrDefault(go => Label(go) == label) ?? clickables.FirstOrDefault(go => go.name == label);
         }
 
         static string Click(string label)

@@ -422,13 +422,11 @@ namespace UnityEngine
         internal void DestroyNow()
         {
             if (m_Destroyed) return;
-            m_Destroyed = true;
-            MarkDestroyed(false);
+            MarkDestroyed();
             transform.Detach();
-            Host.s_Roots.Remove(this);
         }
 
-        void MarkDestroyed(bool self)
+        void MarkDestroyed()
         {
             m_Destroyed = true;
             foreach (var c in m_Components.ToArray())
@@ -444,7 +442,7 @@ namespace UnityEngine
             m_Live = false;
             foreach (var child in transform.m_Children.ToArray())
             {
-                child.gameObject.MarkDestroyed(true);
+                child.gameObject.MarkDestroyed();
             }
         }
     }
