@@ -38,7 +38,7 @@ namespace Game
                 current.PassCount++;
                 foreach (var neighbor in current.GetNeighbors(current.Parent))
                 {
-                    if (neighbor != end && neighbor.GetAStarItemType() == AStarItemType.NotPass)
+                    if (neighbor == start || (neighbor != end && neighbor.GetAStarItemType() == AStarItemType.NotPass))
                     {
                         continue;
                     }
