@@ -214,6 +214,7 @@ namespace Game
             {
                 ClearPath(colorIndex);
             }
+            GameModeBase.Ins.CompletePathCount = 0;
         }
 
         public void ClearPath(int colorIndex)
