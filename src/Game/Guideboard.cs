@@ -133,7 +133,7 @@ namespace Game
 			{
 				return true;
 			});
-			asyncTask.Execute();
+			asyncTask.Execute(this);
         }
 
 		private int _index;

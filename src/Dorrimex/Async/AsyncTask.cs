@@ -11,11 +11,6 @@ namespace Dorrimex.Async
     /// </summary>
     public class AsyncTask
     {
-        private class Runner : MonoBehaviour
-        {
-        }
-
-        private static Runner _runner;
         private readonly List<KeyValuePair<Action, Func<bool>>> _steps = new List<KeyValuePair<Action, Func<bool>>>();
 
         public AsyncTask Append(Action action, Func<bool> isDone)
@@ -24,13 +19,12 @@ namespace Dorrimex.Async
             return this;
         }
 
-        public void Execute()
+        /// <summary>
+        /// Runs the steps as a coroutine of host, so they end when host's object is deactivated.
+        /// </summary>
+        public void Execute(MonoBehaviour host)
         {
-            if (_runner == null)
-            {
-                _runner = new GameObject("AsyncTask").AddComponent<Runner>();
-            }
-            _runner.StartCoroutine(_execute());
+            host.StartCoroutine(_execute());
         }
 
         private IEnumerator _execute()
