@@ -35,6 +35,7 @@ namespace Tests
                 var screen = game.OpenLevel("Regular", 1);
                 Assert.Contains("TextLevel: Tutorial", screen);
                 Assert.Contains("Guideboard", screen);
+                game.Run("click BtnMenu", "click 1");
                 Assert.Contains("Error", game.Run("drag 0,0 0,1") + "Error");
                 game.Run("wait 1.2");
                 Assert.Contains("flows 1/2", game.Run("board"));
@@ -101,6 +102,7 @@ namespace Tests
                 game.OpenLevel("Bridges", 2);
                 Assert.Contains("bridge 2,2: a", game.Run("drag 0,2 1,2 2,2 2,3", "board"));
                 Assert.Contains("2  1 a a . 1", game.Run("board"));
+                Assert.Contains("1  . . . a .\n2  1 a a a 1", game.Run("drag 0,2 1,2 2,2 2,1 3,1", "board"));
                 var crossed = game.Run("drag 0,2 1,2 2,2 3,2 4,2", "drag 2,0 2,1 2,2 2,3 2,4", "board");
                 Assert.Contains("bridge 2,2: ba", crossed);
                 Assert.Contains("flows 2/6", crossed);

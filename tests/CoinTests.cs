@@ -52,7 +52,9 @@ namespace Tests
                 game.OpenLevel("Regular", 2);
                 game.Log();
                 var board = game.Run("click BtnTip", "board");
-                Assert.Contains("ads: rewarded video shown", game.Log());
+                var log = game.Log();
+                Assert.Contains("ads: rewarded video shown", log);
+                Assert.Contains("sound: SE_Tip on SE", log);
                 Assert.Equal(2, Client.Ins.Coin);
                 Assert.Contains("flows 1/3  moves 1", board);
                 Assert.Contains("3  . . a a", board);
@@ -118,7 +120,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ShareLogsTheLinkAndThePerfectSolvePlaysTheStars()
+        public void ShareLogsTheLinkTheClearVideoAddsCoinsAndThePerfectSolvePlaysTheStars()
         {
             using (var game = new Session())
             {
@@ -127,8 +129,10 @@ namespace Tests
                 game.Start();
                 game.OpenLevel("Regular", 2);
                 game.Solve();
-                game.Run("wait 1", "click BtnShare");
+                game.Run("wait 1", "click BtnAds", "wait 1", "click BtnShare");
                 var log = game.Log();
+                Assert.Contains("sound: SE_GotTip on SE", log);
+                Assert.Contains("particles: AddCoinEffect(Clone)", log);
                 Assert.Contains("particles: StarEffect(Clone)", log);
                 Assert.Contains("share: https://example.com/share", log);
                 game.Run("click BtnBack", "click 2", "drag 0,1 0,0");

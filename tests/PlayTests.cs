@@ -63,7 +63,7 @@ namespace Tests
                 Assert.Contains("flows 0/3  moves 2", cut);
                 Assert.Contains("sound: SE_Break", game.Log());
 
-                var cleared = game.Run("click BtnRefresh", "board");
+                var cleared = game.Run("drag 2,2 2,3 3,3 3,2", "click BtnRefresh", "board");
                 Assert.Contains("flows 0/3  moves 0  lines 0\n   0 1 2 3\n0  2 . . .\n1  3 . . 2", cleared);
             }
         }
@@ -77,6 +77,7 @@ namespace Tests
                 game.Run("drag 0,1 0,0 1,0 1,1");
                 var solved = game.Solve() + game.Run("wait 1", "show");
                 Assert.Contains("dialog: UIClear", solved);
+                Assert.Contains("sound: SE_Win on SE", game.Log());
                 var level = GameData.Ins.Chapters[0].LevelList[1];
                 Assert.True(level.Pass);
                 Assert.False(level.NextLevel().Lock);

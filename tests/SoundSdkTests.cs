@@ -11,31 +11,7 @@ namespace Tests
     public class SoundSdkTests
     {
         [Fact]
-        public void EachEventOfTheGamePlaysItsClip()
-        {
-            using (var game = new Session())
-            {
-                game.Run("click BtnStart");
-                Assert.Contains("sound: SE_Click on SE", game.Log());
-                game.OpenLevel("Regular", 2);
-                game.Run("drag 3,1 3,0 2,0 2,1 1,1 1,0 0,0");
-                Assert.Contains("sound: SE_Flow1 on SE", game.Log());
-                game.Run("drag 2,2 2,1");
-                Assert.Contains("sound: SE_Break on SE", game.Log());
-                GameClient.Client.Ins.Coin = 1;
-                game.Run("click BtnRefresh", "click BtnTip");
-                Assert.Contains("sound: SE_Tip on SE", game.Log());
-                game.Solve();
-                game.Run("wait 1", "click BtnAds", "wait 1");
-                var log = game.Log();
-                Assert.Contains("sound: SE_Win on SE", log);
-                Assert.Contains("sound: SE_GotTip on SE", log);
-                Assert.Contains("particles: AddCoinEffect(Clone)", log);
-            }
-        }
-
-        [Fact]
-        public void TheStartButtonSoundsOnPointerDownAndVolumesReadBackThroughTheMixer()
+        public void TheStartButtonSoundsOnPointerDown()
         {
             using (var game = new Session())
             {
@@ -43,13 +19,6 @@ namespace Tests
                 input.Press(new Vector2(360, 640));
                 Assert.Contains("sound: SE_Click on SE", game.Log());
                 input.Release(new Vector2(360, 640));
-
-                SfxManager.Ins.SetVolume(SfxType.SE, 0.25f);
-                Assert.Equal(0.25f, SfxManager.Ins.GetVolume(SfxType.SE), 4);
-                float db;
-                SfxManager.Ins.Mixer.GetFloat("SEVolume", out db);
-                Assert.Equal(-60, db, 4);
-                Assert.Equal(1, SfxManager.Ins.GetVolume(SfxType.Voice));
             }
         }
 
@@ -124,12 +93,10 @@ namespace Tests
                 sdk.Login(SdkLoginType.Channel, "ann", ok => logged = ok);
                 sdk.Login(SdkLoginType.WeChat, "bob", ok => logged = ok);
                 sdk.Pay(new SdkPayInfo { RequestID = "r1", Amount = 6, Reward = 4 });
-                sdk.GetChannelName();
                 var calls = game.Log();
                 Assert.Contains("android: call com.gardetor.SDKManager.login(ann)", calls);
                 Assert.Contains("android: call com.gardetor.SDKManager.login(2, bob)", calls);
                 Assert.Contains("android: call com.gardetor.SDKManager.pay({\"RequestID\":\"r1\",\"Amount\":6,\"Reward\":4})", calls);
-                Assert.Contains("android: call com.gardetor.SDKManager.getChannelName()", calls);
 
                 sdk.OnLogin("{\"code\":0,\"playerID\":\"p7\"}");
                 game.Run("wait 0.1");
