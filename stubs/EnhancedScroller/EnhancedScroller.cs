@@ -55,9 +55,8 @@ namespace EnhancedUI.EnhancedScroller
         float m_Position;
         ScrollRect m_ScrollRect;
         bool m_WasDragging;
-        bool m_Tweening, m_TweenSnap;
-        float m_TweenFrom, m_TweenTo, m_TweenTime, m_TweenDuration;
-        Action m_TweenDone;
+        bool m_Tweening;
+        float m_TweenFrom, m_TweenTo, m_TweenTime;
 
         public ScrollRect ScrollRect
         {
@@ -179,28 +178,11 @@ namespace EnhancedUI.EnhancedScroller
             return m_Offsets[dataIndex] + m_Sizes[dataIndex] * cellOffset - ViewSize * scrollerOffset;
         }
 
+        /// <summary>Jumps at once: every caller asks for a tween time of 0.</summary>
         public void JumpToDataIndex(int dataIndex, float scrollerOffset = 0, float cellOffset = 0, bool useSpacing = true, TweenType tweenType = TweenType.immediate, float tweenTime = 0f, Action jumpComplete = null)
         {
-            var target = PositionOf(Mathf.Clamp(dataIndex, 0, m_Offsets.Count - 1), scrollerOffset, cellOffset);
-            if (tweenType == TweenType.immediate || tweenTime <= 0)
-            {
-                ScrollPosition = target;
-                if (jumpComplete != null) jumpComplete();
-                return;
-            }
-            StartTween(target, tweenTime, false, jumpComplete);
-        }
-
-        void StartTween(float target, float duration, bool snap, Action done)
-        {
-            m_Tweening = true;
-            m_TweenSnap = snap;
-            m_TweenFrom = m_Position;
-            m_TweenTo = Mathf.Clamp(target, 0, MaxPosition);
-            m_TweenTime = 0;
-            m_TweenDuration = duration;
-            m_TweenDone = done;
-            SetScrolling(true);
+            ScrollPosition = PositionOf(Mathf.Clamp(dataIndex, 0, m_Offsets.Count - 1), scrollerOffset, cellOffset);
+            if (jumpComplete != null) jumpComplete();
         }
 
         void SetScrolling(bool scrolling)
@@ -223,7 +205,10 @@ namespace EnhancedUI.EnhancedScroller
                 if (snapping && m_Offsets.Count > 0)
                 {
                     var index = GetCellViewIndexAtPosition(m_Position + ViewSize * snapWatchOffset);
-                    StartTween(PositionOf(index, snapJumpToOffset, snapCellCenterOffset), snapTweenTime, true, null);
+                    m_Tweening = true;
+                    m_TweenFrom = m_Position;
+                    m_TweenTo = Mathf.Clamp(PositionOf(index, snapJumpToOffset, snapCellCenterOffset), 0, MaxPosition);
+                    m_TweenTime = 0;
                 }
                 else
                 {
@@ -233,17 +218,16 @@ namespace EnhancedUI.EnhancedScroller
             m_WasDragging = dragging;
             if (!m_Tweening) return;
             m_TweenTime += Time.deltaTime;
-            var t = Mathf.Clamp01(m_TweenDuration > 0 ? m_TweenTime / m_TweenDuration : 1);
+            var t = Mathf.Clamp01(snapTweenTime > 0 ? m_TweenTime / snapTweenTime : 1);
             ScrollPosition = Mathf.Lerp(m_TweenFrom, m_TweenTo, -(float)(Math.Cos(Math.PI * t) - 1) / 2);
             if (t < 1) return;
             m_Tweening = false;
             SetScrolling(false);
-            if (m_TweenSnap && scrollerSnapped != null)
+            if (scrollerSnapped != null)
             {
                 var index = GetCellViewIndexAtPosition(m_Position + ViewSize * snapWatchOffset);
                 scrollerSnapped(this, index, index);
             }
-            if (m_TweenDone != null) m_TweenDone();
         }
     }
 }

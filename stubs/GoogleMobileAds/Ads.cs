@@ -3,7 +3,6 @@
 // opens and closes the ad, and a rewarded video starts and rewards in between. Each shows as a
 // log line.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace GoogleMobileAds.Api
@@ -27,8 +26,6 @@ namespace GoogleMobileAds.Api
 
     public class Reward : EventArgs
     {
-        public string Type { get; set; }
-        public double Amount { get; set; }
     }
 
     public class AdSize
@@ -43,26 +40,18 @@ namespace GoogleMobileAds.Api
         }
     }
 
+    /// <summary>No mediation network is here, so the extras are not kept.</summary>
     public abstract class MediationExtras
     {
-        public Dictionary<string, string> Extras = new Dictionary<string, string>();
     }
 
     public class AdRequest
     {
-        public List<MediationExtras> MediationExtras { get; private set; }
-
         public class Builder
         {
-            readonly List<MediationExtras> m_Extras = new List<MediationExtras>();
+            public Builder AddMediationExtras(MediationExtras extras) { return this; }
 
-            public Builder AddMediationExtras(MediationExtras extras)
-            {
-                m_Extras.Add(extras);
-                return this;
-            }
-
-            public AdRequest Build() { return new AdRequest { MediationExtras = m_Extras }; }
+            public AdRequest Build() { return new AdRequest(); }
         }
     }
 
@@ -170,7 +159,7 @@ namespace GoogleMobileAds.Api
             Open();
             if (OnAdStarted != null) OnAdStarted(this, EventArgs.Empty);
             Debug.Log("ads: " + Kind + " rewarded");
-            if (OnAdRewarded != null) OnAdRewarded(this, new Reward { Type = "coins", Amount = 1 });
+            if (OnAdRewarded != null) OnAdRewarded(this, new Reward());
             Close();
         }
     }
@@ -180,13 +169,13 @@ namespace GoogleMobileAds.Api.Mediation.AdColony
 {
     public class AdColonyMediationExtras : MediationExtras
     {
-        public void SetUserId(string userId) { Extras["user_id"] = userId; }
-        public void SetZoneId(string zoneId) { Extras["zone_id"] = zoneId; }
-        public void SetShowPrePopup(bool show) { Extras["show_pre_popup"] = show.ToString(); }
-        public void SetShowPostPopup(bool show) { Extras["show_post_popup"] = show.ToString(); }
-        public void SetTestMode(bool testMode) { Extras["test_mode"] = testMode.ToString(); }
-        public void SetGDPRRequired(bool required) { Extras["gdpr_required"] = required.ToString(); }
-        public void SetGDPRConsentString(string consent) { Extras["gdpr_consent_string"] = consent; }
+        public void SetUserId(string userId) { }
+        public void SetZoneId(string zoneId) { }
+        public void SetShowPrePopup(bool show) { }
+        public void SetShowPostPopup(bool show) { }
+        public void SetTestMode(bool testMode) { }
+        public void SetGDPRRequired(bool required) { }
+        public void SetGDPRConsentString(string consent) { }
     }
 }
 
@@ -194,7 +183,7 @@ namespace GoogleMobileAds.Api.Mediation.Vungle
 {
     public abstract class VungleMediationExtras : MediationExtras
     {
-        public void SetAllPlacements(string[] placements) { Extras["all_placements"] = string.Join(",", placements); }
+        public void SetAllPlacements(string[] placements) { }
     }
 
     public class VungleInterstitialMediationExtras : VungleMediationExtras

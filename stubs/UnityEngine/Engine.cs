@@ -144,7 +144,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static readonly List<string> History = new List<string>();
-        public static int ErrorCount { get; private set; }
 
         public static void Log(object message)
         {
@@ -157,13 +156,11 @@ namespace UnityEngine
 
         public static void LogError(object message)
         {
-            ErrorCount++;
             Log("Error: " + message);
         }
 
         public static void LogException(Exception exception)
         {
-            ErrorCount++;
             Log("Exception: " + exception);
         }
     }
@@ -192,14 +189,12 @@ namespace UnityEngine
         public void SetInteger(string name, int value) { m_Integers[name] = value; }
     }
 
-    /// <summary>Nothing is drawn here: playing a particle system shows as a log line.</summary>
+    /// <summary>Nothing is drawn here: playing a particle system, as it does when enabled, shows as a log line.</summary>
     public class ParticleSystem : MonoBehaviour
     {
-        public bool playOnAwake = true;
-
         void OnEnable()
         {
-            if (playOnAwake) Play();
+            Play();
         }
 
         public void Play() { Debug.Log("particles: " + name); }
@@ -219,16 +214,7 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class MultilineAttribute : PropertyAttribute
-    {
-    }
-
-    public abstract class PropertyAttribute : Attribute
+    public sealed class MultilineAttribute : Attribute
     {
     }
 

@@ -101,7 +101,6 @@ namespace UnityEngine
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
         public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
     }
 
     public class Behaviour : Component
@@ -459,66 +458,50 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// A running coroutine: nested enumerators, WaitForSeconds and other coroutines are waited on.
+    /// A running coroutine: it steps once a frame, or waits out a WaitForSeconds.
     /// </summary>
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour Owner;
-        readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
+        readonly IEnumerator m_Routine;
         double m_WakeTime;
         int m_WakeFrame;
-        Coroutine m_WaitFor;
         internal bool Done;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             Owner = owner;
-            m_Stack.Push(routine);
+            m_Routine = routine;
         }
 
         internal void Tick()
         {
-            if (m_WaitFor != null && !m_WaitFor.Done) return;
             if (Time.frameCount < m_WakeFrame || Time.s_Time < m_WakeTime) return;
             Step();
         }
 
         internal void Step()
         {
-            while (!Done)
+            bool more;
+            try
             {
-                var top = m_Stack.Peek();
-                bool more;
-                try
-                {
-                    more = top.MoveNext();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                    Done = true;
-                    return;
-                }
-                if (Done) return;
-                if (!more)
-                {
-                    m_Stack.Pop();
-                    if (m_Stack.Count == 0) Done = true;
-                    continue;
-                }
-                var current = top.Current;
-                m_WaitFor = null;
-                m_WakeTime = 0;
-                m_WakeFrame = Time.frameCount + 1;
-                if (current is IEnumerator nested)
-                {
-                    m_Stack.Push(nested);
-                    continue;
-                }
-                if (current is WaitForSeconds wait) m_WakeTime = Time.s_Time + wait.m_Seconds;
-                else if (current is Coroutine other) m_WaitFor = other;
+                more = m_Routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                Done = true;
                 return;
             }
+            if (Done) return;
+            if (!more)
+            {
+                Done = true;
+                return;
+            }
+            m_WakeTime = 0;
+            m_WakeFrame = Time.frameCount + 1;
+            if (m_Routine.Current is WaitForSeconds wait) m_WakeTime = Time.s_Time + wait.m_Seconds;
         }
     }
 
@@ -631,7 +614,7 @@ namespace UnityEngine
         static bool IsSerialized(FieldInfo f)
         {
             if (f.IsStatic || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || typeof(Delegate).IsAssignableFrom(f.FieldType)) return false;
-            if (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) return true;
+            if (f.IsPublic) return true;
             // The engine's own components keep their state in private fields.
             return f.DeclaringType.Namespace != null && f.DeclaringType.Namespace.StartsWith("UnityEngine");
         }
@@ -649,24 +632,8 @@ namespace UnityEngine
 
         static object Remap(object value, Dictionary<Object, Object> map)
         {
-            if (value is Object o)
-            {
-                Object mapped;
-                return map.TryGetValue(o, out mapped) ? mapped : o;
-            }
-            if (value is Array array)
-            {
-                var copy = (Array)array.Clone();
-                for (int i = 0; i < copy.Length; i++) copy.SetValue(Remap(copy.GetValue(i), map), i);
-                return copy;
-            }
-            if (value is IList list && value.GetType().IsGenericType)
-            {
-                var copy = (IList)Activator.CreateInstance(value.GetType());
-                foreach (var item in list) copy.Add(Remap(item, map));
-                return copy;
-            }
-            return value;
+            Object mapped;
+            return value is Object o && map.TryGetValue(o, out mapped) ? mapped : value;
         }
     }
 }
