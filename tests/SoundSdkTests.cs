@@ -66,6 +66,26 @@ namespace Tests
         }
 
         [Fact]
+        public void ANewTrackFadesInToTheMusicVolumeAndAPauseFadesOutThenStops()
+        {
+            using (var game = new Session())
+            {
+                var sfx = SfxManager.Ins;
+                game.Run("wait 1");
+                sfx.PlayBGM(SfxEnum.SE_Win);
+                game.Run("wait 1");
+                Assert.True(sfx.BGMSource.isPlaying);
+                Assert.Equal(1, sfx.GetVolume(SfxType.BGM), 4);
+                sfx.PauseBGM(0.5f);
+                Host.RunFrame(0.25f);
+                Assert.Equal(0.5f, sfx.GetVolume(SfxType.BGM), 1);
+                game.Run("wait 1");
+                Assert.Equal(0, sfx.GetVolume(SfxType.BGM));
+                Assert.False(sfx.BGMSource.isPlaying);
+            }
+        }
+
+        [Fact]
         public void InTheEditorALoginLandsAtOnceAndPayingStaysUnpaid()
         {
             using (var game = new Session())

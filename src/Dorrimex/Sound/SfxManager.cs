@@ -33,6 +33,9 @@ namespace Dorrimex.Sound
         protected Dictionary<SfxType, AudioSource> AudioSources = new Dictionary<SfxType, AudioSource>();
         protected Dictionary<SfxType, AudioMixerGroup> AudioMixerGroups = new Dictionary<SfxType, AudioMixerGroup>();
 
+        // The BGM volume a fade-out started from, which the next clip fades back in to.
+        private float? _bgmVolume;
+
         protected override void Awake()
         {
             base.Awake();
@@ -168,8 +171,8 @@ namespace Dorrimex.Sound
         }
 
         /// <summary>
-        /// A new track updates CurrentBgm and starts a fade-out over half of inTime. Replaying the
-        /// same track skips that fade-out.
+        /// A new track updates CurrentBgm and starts a fade-out over half of inTime, which the new
+        /// clip then cancels. Replaying the same track skips that fade-out.
         /// </summary>
         public void PlayBGM(SfxEnum bgm, bool loop = true, float inTime = 1f)
         {
@@ -184,18 +187,23 @@ namespace Dorrimex.Sound
 
         public void PlayBGM(AudioClip clip, bool loop, float inTime = 1f)
         {
+            // A fade-out still running, and its delayed Stop, would silence the new clip.
+            StopAllCoroutines();
             BGMSource.clip = clip;
             BGMSource.loop = loop;
             BGMSource.Play();
 
-            // The current BGM volume becomes the fade-in target. The mixer starts from 0.
-            var volume = GetVolume(SfxType.BGM);
+            // The BGM volume from before any fade-out becomes the fade-in target. The mixer starts
+            // from 0.
+            var volume = _bgmVolume ?? GetVolume(SfxType.BGM);
+            _bgmVolume = null;
             SetVolume(SfxType.BGM, 0);
             StartCoroutine(_BGMFade(inTime, volume));
         }
 
         public void PauseBGM(float outTime = 1)
         {
+            _bgmVolume = _bgmVolume ?? GetVolume(SfxType.BGM);
             StartCoroutine(_BGMFade(outTime, 0));
             this.ExecuteDelay(() =>
             {
@@ -204,17 +212,17 @@ namespace Dorrimex.Sound
         }
 
         /// <summary>
-        /// Each frame adds diff * unscaledDeltaTime * time, so time is a rate, not a duration. A
-        /// rise of 0.8 with time 1 at 60 fps adds about 0.013 per frame, about one second in all.
-        /// Unscaled time keeps fades running while timeScale is 0.
+        /// Each frame adds diff * unscaledDeltaTime / time, so the fade, up or down, takes time
+        /// seconds. A rise of 0.8 with time 1 at 60 fps adds about 0.013 per frame. Unscaled time
+        /// keeps fades running while timeScale is 0.
         /// </summary>
         IEnumerator _BGMFade(float time, float targetValue)
         {
             var value = GetVolume(SfxType.BGM);
             var diff = targetValue - value;
-            while (targetValue - value > 1e-6f)
+            while ((targetValue - value) * Mathf.Sign(diff) > 1e-6f)
             {
-                value += diff * Time.unscaledDeltaTime * time;
+                value += diff * Time.unscaledDeltaTime / time;
                 SetVolume(SfxType.BGM, value);
                 yield return null;
             }
