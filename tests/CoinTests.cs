@@ -23,6 +23,7 @@ namespace Tests
                 Assert.Contains("ads: rewarded video rewarded", log);
                 Assert.Contains("analytics: RewardADData RewardADSuccess=UIMode", log);
                 Assert.Contains("ads: rewarded video loaded", log.Substring(log.IndexOf("rewarded video closed")));
+                Assert.Single(log.Split('\n'), line => line == "analytics: AD_RewardedVideo_Reward");
                 Assert.Contains("particles: CoinBurst(Clone)", log);
                 Assert.Equal(3, Client.Ins.Coin);
             }

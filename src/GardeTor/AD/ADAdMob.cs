@@ -312,7 +312,7 @@ namespace GardeTor.AD
 				ADDebug.Log("RewardedVideo Load Success" + "	" + _rewardBasedVideo.MediationAdapterClassName());
 				//注意：OnAdLoaded回调执行非主线程
 				UnityThread.executeInUpdate(()=>{
-					AnalysisManager.Instance.Event(EventString.AD_RewardedVideo_Reward);
+					AnalysisManager.Instance.Event(EventString.AD_RewardedVideo_Load);
                     OnRewardVideoLoaded.Invoke();
 				});
 				

@@ -7,6 +7,7 @@ namespace GardeTor.Analysis
     {
         public const string AD_Banner_Show = "AD_Banner_Show";
         public const string AD_Interstitial_Show = "AD_Interstitial_Show";
+        public const string AD_RewardedVideo_Load = "AD_RewardedVideo_Load";
         public const string AD_RewardedVideo_Show = "AD_RewardedVideo_Show";
         public const string AD_RewardedVideo_Reward = "AD_RewardedVideo_Reward";
     }
