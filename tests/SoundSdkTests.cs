@@ -122,6 +122,7 @@ namespace Tests
                 game.Run("wait 0.1");
                 Assert.True(logged);
                 Assert.Equal("p7", sdk.UserID);
+                Assert.NotEqual("p7", sdk.GetDeviceID());
 
                 sdk.OnPay("{\"code\":1,\"reason\":\"cancelled\"}");
                 Assert.Contains("OnPay Fail! cancelled", game.Log());
@@ -133,6 +134,11 @@ namespace Tests
                 Assert.True(loggedOut);
                 Assert.False(sdk.IsLogIn);
                 Assert.Null(sdk.UserID);
+                loggedOut = null;
+                sdk.Login("cat", ok => logged = ok);
+                sdk.OnLogin("{\"code\":1}");
+                Assert.False(logged);
+                Assert.Null(loggedOut);
 
                 sdk.OnSwitchAccount("{\"code\":0}");
                 Assert.Contains("android: call com.gardetor.SDKManager.login()", game.Log());

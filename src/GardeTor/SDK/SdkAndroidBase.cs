@@ -13,6 +13,7 @@ namespace GardeTor.SDK
 
         private static string _lastRequestID;
         private SdkPayInfo _cachePayInfo;
+        private string _deviceID;
 
         /// <summary>
         /// The Java object is fetched once through the static getInstance and kept in a static
@@ -99,8 +100,8 @@ namespace GardeTor.SDK
             Invoke("login", account);
         }
         /// <summary>
-        /// A success with an empty playerID is only logged. A failure runs the logout handling with
-        /// a success result.
+        /// A success with an empty playerID is only logged. A failure clears the session as a
+        /// logout does and reports false to the login's caller.
         /// </summary>
         public override void OnLogin(string result)
         {
@@ -121,9 +122,11 @@ namespace GardeTor.SDK
             else
             {
                 SdkManager.Log("Login SDK Fail! " + userResult.Reason);
-                // The success result is synthetic, so OnLogout takes its success branch: it clears
-                // IsLogIn and UserID, hides the float window and reports true to OnLogouted.
-                OnLogout(SdkResult.Success.ToString());
+                IsLogIn = false;
+                UserID = null;
+                HideFloatWindow();
+                if (OnLogined != null)
+                    OnLogined(false);
             }
         }
 
@@ -267,17 +270,16 @@ namespace GardeTor.SDK
         }
 
         /// <summary>
-        /// UserID is returned when it is already set. Otherwise it is filled from the device ID, so
-        /// later calls skip Java until logout clears UserID.
+        /// The device ID is asked of Java once and kept, so later calls skip Java.
         /// </summary>
         public override string GetDeviceID()
         {
-            if (string.IsNullOrEmpty(UserID))
+            if (string.IsNullOrEmpty(_deviceID))
             {
-                UserID = Invoke<string>("getDeviceID");
+                _deviceID = Invoke<string>("getDeviceID");
             }
 
-            return UserID;
+            return _deviceID;
         }
 
         public override int GetChannelID()

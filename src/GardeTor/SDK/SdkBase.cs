@@ -122,7 +122,7 @@ namespace GardeTor.SDK
 
         public virtual string GetDeviceID()
         {
-            return UserID;
+            return string.Empty;
         }
 
         public virtual int GetChannelID()

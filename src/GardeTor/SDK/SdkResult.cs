@@ -35,15 +35,15 @@ namespace GardeTor.SDK
         private JObject json;
 
         /// <summary>
-        /// Every reply must carry an integer "code". A non-zero code must also carry "reason",
-        /// otherwise construction fails.
+        /// Every reply must carry an integer "code". A non-zero code without "reason" gets an
+        /// empty one.
         /// </summary>
         public SdkResult(string result)
         {
             _info = result;
             json = JObject.Parse(result);
             Code = System.Convert.ToInt32(json["code"].ToString());
-            this.Reason = IsSuccess ? string.Empty : json["reason"].ToString();
+            this.Reason = IsSuccess ? string.Empty : Get("reason", string.Empty);
         }
 
         public string this[string key, string def = null]
