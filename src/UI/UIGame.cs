@@ -256,9 +256,9 @@ namespace UI
 
             SoundManager.Ins.PlayTips();
             Client.Ins.Coin--;
-            AnalysisManager.Instance.Event("TipsCostData", "Mode", mode, GameData.Ins.RewardVidoeAddCoin);
-            AnalysisManager.Instance.Event("TipsCostData", "Level", l.Key, GameData.Ins.RewardVidoeAddCoin);
-            AnalysisManager.Instance.Event("TipsCostData", "Size", l.Width + "x" + l.Height, GameData.Ins.RewardVidoeAddCoin);
+            AnalysisManager.Instance.Event("TipsCostData", "Mode", mode, 1);
+            AnalysisManager.Instance.Event("TipsCostData", "Level", l.Key, 1);
+            AnalysisManager.Instance.Event("TipsCostData", "Size", l.Width + "x" + l.Height, 1);
 
 
             // Runs a frame later, so the phase is checked again; the coin is already deducted by

@@ -63,11 +63,11 @@ namespace UI
                 btn.UIEvent.SetScrollRect(this._uiRegular.Scroller.ScrollRect);
                 // Snapping is off while dragging and back on at release, so the view settles on a
                 // page afterwards.
-                btn.UIEvent.onBeginDrag += delegate (GameObject go, UnityEngine.EventSystems.PointerEventData e)
+                btn.UIEvent.onBeginDrag = delegate (GameObject go, UnityEngine.EventSystems.PointerEventData e)
                 {
                     this._uiRegular.Scroller.snapping = false;
                 };
-                btn.UIEvent.onEndDrag += delegate (GameObject go, UnityEngine.EventSystems.PointerEventData e)
+                btn.UIEvent.onEndDrag = delegate (GameObject go, UnityEngine.EventSystems.PointerEventData e)
                 {
                     this._uiRegular.Scroller.snapping = true;
                 };
