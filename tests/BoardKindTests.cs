@@ -87,6 +87,7 @@ namespace Tests
             using (var game = new Session())
             {
                 game.OpenLevel("Warps", 2);
+                Assert.All(Chessboard.Ins.ItemList.Where(c => c.MirrorItem != null), c => Assert.Equal(UnityEngine.Vector3.one, c.MirrorItem.transform.Find("Body").localScale));
                 var board = game.Run("drag 2,1 2,0 2,4", "board");
                 Assert.Contains("0  . . c . .", board);
                 Assert.Contains("warp 2,0 <-> 2,4, mirror cells past the edges: c 3", board);

@@ -87,7 +87,7 @@ namespace Tests
                 game.Solve();
                 Assert.Equal(3, level.BestMoveCount);
                 Assert.True(level.BestPlay);
-                game.Run("click BtnBack", "click 2", "drag 0,1 0,0 1,0 1,1");
+                game.Run("wait 1", "click BtnBack", "click 2", "drag 0,1 0,0 1,0 1,1");
                 game.Solve();
                 Assert.Equal(3, GameData.Ins.Chapters[0].LevelList[1].BestMoveCount);
 
@@ -131,6 +131,7 @@ namespace Tests
                 Assert.Equal("Ann", SaveData.Get("Player", "Name", string.Empty));
                 Assert.Equal(7, SaveData.Get("Score", 0));
                 SaveData.Delete("Player", "Name");
+                game.Start();
                 Assert.Equal("none", SaveData.Get("Player", "Name", "none"));
                 SaveData.Clear();
                 Assert.Equal(0, SaveData.Get("Score", 0));
