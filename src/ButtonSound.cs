@@ -22,6 +22,6 @@ public class ButtonSound : MonoBehaviour
 
     public void OnClick(GameObject go, PointerEventData data)
     {
-        MonoSingleton<Dorrimex.Sound.SfxManager>.Ins.PlayOneShot(Dorrimex.Sound.SfxType.SE, Sound);
+        Dorrimex.Sound.SfxManager.Ins.PlayOneShot(Dorrimex.Sound.SfxType.SE, Sound);
     }
 }

@@ -24,7 +24,7 @@ public class SoundManager : MonoSingleton<SoundManager>
     {
         // The clip is passed directly, so CurrentBgm is not updated and the fade-out step is
         // skipped. It fades in with the default inTime of 1.
-        MonoSingleton<SfxManager>.Ins.PlayBGM(MU_Background, true);
+        SfxManager.Ins.PlayBGM(MU_Background, true);
     }
 
     /// <summary>
@@ -34,32 +34,32 @@ public class SoundManager : MonoSingleton<SoundManager>
     {
         if (index < SE_Flows.Count)
         {
-            MonoSingleton<SfxManager>.Ins.PlayOneShot(SfxType.SE, SE_Flows[index]);
+            SfxManager.Ins.PlayOneShot(SfxType.SE, SE_Flows[index]);
         }
     }
 
     public void PlayBreak()
     {
-        MonoSingleton<SfxManager>.Ins.PlayOneShot(SfxType.SE, SE_Break);
+        SfxManager.Ins.PlayOneShot(SfxType.SE, SE_Break);
     }
 
     public void PlayClick()
     {
-        MonoSingleton<SfxManager>.Ins.PlayOneShot(SfxType.SE, SE_Click);
+        SfxManager.Ins.PlayOneShot(SfxType.SE, SE_Click);
     }
 
     public void PlayTips()
     {
-        MonoSingleton<SfxManager>.Ins.PlayOneShot(SfxType.SE, SE_Tips);
+        SfxManager.Ins.PlayOneShot(SfxType.SE, SE_Tips);
     }
 
     public void PlayWin()
     {
-        MonoSingleton<SfxManager>.Ins.PlayOneShot(SfxType.SE, SE_Win);
+        SfxManager.Ins.PlayOneShot(SfxType.SE, SE_Win);
     }
 
     public void PlayGotTip()
     {
-        MonoSingleton<SfxManager>.Ins.PlayOneShot(SfxType.SE, SE_GotTip);
+        SfxManager.Ins.PlayOneShot(SfxType.SE, SE_GotTip);
     }
 }

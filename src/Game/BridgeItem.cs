@@ -38,13 +38,13 @@ namespace Game
         /// </summary>
         public void SetColorH(int colorIndex)
         {
-            H.color = MonoSingleton<GameData>.Ins.Colors[colorIndex];
+            H.color = GameData.Ins.Colors[colorIndex];
             H.gameObject.SetActive(true);
         }
 
         public void SetColorV(int colorIndex)
         {
-            V.color = MonoSingleton<GameData>.Ins.Colors[colorIndex];
+            V.color = GameData.Ins.Colors[colorIndex];
             V.gameObject.SetActive(true);
         }
 

@@ -250,7 +250,7 @@ namespace Game
                 Lineboard.Ins.CurrentColorIndex = ColorIndex;
                 Lineboard.Ins.StartItem = this;
                 Lineboard.Ins.IsBreak = false;
-                MonoSingleton<Chessboard>.Ins.SetPathPassVisable(Lineboard.Ins.CurrentColorIndex, false);
+                Chessboard.Ins.SetPathPassVisable(Lineboard.Ins.CurrentColorIndex, false);
             }
             // The count is reset before calling Drag, so the press itself counts as the first
             // move.

@@ -55,7 +55,7 @@ namespace Game
         {
             // A UISwitchLight of 0 picks the dark palette. Each of the Loop passes shows every
             // colour for IntervialTime seconds. Example: 3 colours, Loop 2 and 0.2 s give 1.2 s.
-            int light = MonoSingleton<GameClient.Client>.Ins.UISwitchLight;
+            int light = GameClient.Client.Ins.UISwitchLight;
             List<Color> colors = light == 0 ? DarkBlinkColors : LightBlinkColors;
             for (int i = 0; i < Loop; i++)
             {

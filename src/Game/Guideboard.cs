@@ -100,7 +100,7 @@ namespace Game
 		public void StartGuide()
 		{
 			_linkCoroutines.Clear();
-			var links = MonoSingleton<Chessboard>.Ins.Result;
+			var links = Chessboard.Ins.Result;
 			var asyncTask = new AsyncTask();
 			var i = 0;
 			// Starts at -1 so no path matches until its own replay increments the index.

@@ -26,12 +26,12 @@ namespace Game
 		bool            _isShowTouchTip;
 		public int Width
 		{
-			get { return MonoSingleton<Chessboard>.Ins.Width; }
+			get { return Chessboard.Ins.Width; }
 		}
 
 		public int Height
 		{
-			get { return MonoSingleton<Chessboard>.Ins.Height; }
+			get { return Chessboard.Ins.Height; }
 		}
 
 		public bool IsDraw
@@ -47,7 +47,7 @@ namespace Game
 		public List<CellItem> CurrentPath
 		{
 			// -1 means no colour is being drawn, and then there is no current path.
-			get { return CurrentColorIndex >= 0 ? MonoSingleton<Chessboard>.Ins.Paths[CurrentColorIndex] : null; }
+			get { return CurrentColorIndex >= 0 ? Chessboard.Ins.Paths[CurrentColorIndex] : null; }
 		}
 
 		public CellItem StartItem
@@ -82,7 +82,7 @@ namespace Game
 			base.Awake();
 			Lines    = new List<LineItem>();
 			//线池
-			LinePool = MonoSingleton<PoolManager>.Ins["Line"];
+			LinePool = PoolManager.Ins["Line"];
             _uiEvent = UIEventListener.Get(gameObject);
             _uiEvent.onDrag += Drag;
             _uiEvent.onUp   += Up;
@@ -165,10 +165,10 @@ namespace Game
 		public void RefreshLine()
 		{
 			// 初始化线颜色
-			var linkDict = MonoSingleton<Chessboard>.Ins.Paths;
-			for(var i = 0; i < MonoSingleton<Chessboard>.Ins.ItemList.Count; i++)
+			var linkDict = Chessboard.Ins.Paths;
+			for(var i = 0; i < Chessboard.Ins.ItemList.Count; i++)
 			{
-				var item = MonoSingleton<Chessboard>.Ins.ItemList[i] as CellItem;
+				var item = Chessboard.Ins.ItemList[i] as CellItem;
 				if(item != null)
 				{
 					if(item.BridgeItem != null)
@@ -286,13 +286,13 @@ namespace Game
 				line.transform.Reset();
 
 				var rectTransform = line.GetComponent<RectTransform>();
-				var itemSize = MonoSingleton<Chessboard>.Ins.ItemSize;
-				if (MonoSingleton<Chessboard>.Ins.Edge == EdgeType.Square)
+				var itemSize = Chessboard.Ins.ItemSize;
+				if (Chessboard.Ins.Edge == EdgeType.Square)
 				{
 					rectTransform.SetWidth(itemSize * 1.25f);
 					rectTransform.SetHeight(itemSize * 0.32f);
 				}
-				else if (MonoSingleton<Chessboard>.Ins.Edge == EdgeType.Hexagon)
+				else if (Chessboard.Ins.Edge == EdgeType.Hexagon)
 				{
 					// Hex spacing is itemSize/2·√3, e.g. itemSize 100 gives about 86.6, so the
 					// line is 108.3 by 27.7. A square cell of 100 gives 125 by 32.
@@ -383,7 +383,7 @@ namespace Game
 				if(CurrentPath != null && CurrentPath.Count > 0)
 				{
 					CurrentPath.Last().Up(go, data);
-					MonoSingleton<Chessboard>.Ins.SetPathPassVisable(MonoSingleton<Lineboard>.Ins.CurrentColorIndex, true);
+					Chessboard.Ins.SetPathPassVisable(Lineboard.Ins.CurrentColorIndex, true);
 				}
 
 				// Adds a move only for drags of more than one step that no cell counted on
@@ -400,7 +400,7 @@ namespace Game
 				// Requires StartItem and EndItem to be set whenever IsDraw is true.
 				if(LinkCore.CheckPathLinked(EndItem.Path) && MoveCount > 1)
 				{
-					MonoSingleton<SoundManager>.Ins.PlayFlow(GameModeBase.Ins.CompletePathCount);
+					SoundManager.Ins.PlayFlow(GameModeBase.Ins.CompletePathCount);
 					// When both sounds play, the break sound follows the flow sound by 0.2 s.
 					delay += 0.2f;
 				}
@@ -411,7 +411,7 @@ namespace Game
 				{
 					this.ExecuteDelay(()=> 
 					{
-						MonoSingleton<SoundManager>.Ins.PlayBreak();
+						SoundManager.Ins.PlayBreak();
 					}, delay);
 				}
 			}

@@ -30,20 +30,20 @@ namespace UI
             var value = SaveData.Get(Key, 0);
             OnChange(value);
             //listen
-            if (MonoSingleton<GameClient.Client>.Ins.OnItemChange.ContainsKey(Key))
+            if (GameClient.Client.Ins.OnItemChange.ContainsKey(Key))
             {
                 // Subscribes only if the key is already registered; otherwise the text keeps the
                 // saved value and never updates live.
-                MonoSingleton<GameClient.Client>.Ins.OnItemChange[Key] += OnChange;
+                GameClient.Client.Ins.OnItemChange[Key] += OnChange;
             }
         }
         public void OnDisable()
         {
             //remove listen
-            if (MonoSingleton<GameClient.Client>.Ins.OnItemChange.ContainsKey(Key))
+            if (GameClient.Client.Ins.OnItemChange.ContainsKey(Key))
             {
                 // Mirrors OnEnable, so a disabled label stops receiving updates.
-                MonoSingleton<GameClient.Client>.Ins.OnItemChange[Key] -= OnChange;
+                GameClient.Client.Ins.OnItemChange[Key] -= OnChange;
             }
         }
         public void OnChange(int value)

@@ -76,7 +76,7 @@ namespace UI
                 var delay = i * 0.02f;
                 var tween = btn.TweenSacle;
                 // The pop-in runs only on first open and only for the page being shown.
-                if (UIBehaviour<UIRegular>.Ins.FirstOpen && Index == UIBehaviour<UIRegular>.Ins.ShowPageIndex)
+                if (UIRegular.Ins.FirstOpen && Index == UIRegular.Ins.ShowPageIndex)
                 {
                     tween.SetStart();
                     tween.Restart();
@@ -94,7 +94,7 @@ namespace UI
                 var btn = this._uiLevelList[i];
                 LevelPool.Despawn(btn.gameObject, false);
                 // Moved under PoolTrans so pooled buttons leave this page's grid.
-                btn.transform.SetParent(UIBehaviour<UIRegular>.Ins.PoolTrans);
+                btn.transform.SetParent(UIRegular.Ins.PoolTrans);
             }
             this._uiLevelList.Clear();
         }

@@ -27,9 +27,9 @@ namespace Dorrimex.Sound
             Source = childObj.AddComponent<AudioSource>();
             // Without a SfxManager instance, the source plays through the default output with no
             // mixer group.
-            if (MonoSingleton<SfxManager>.Ins != null)
+            if (SfxManager.Ins != null)
             {
-                Source.outputAudioMixerGroup = MonoSingleton<SfxManager>.Ins.GetGroup(Type);
+                Source.outputAudioMixerGroup = SfxManager.Ins.GetGroup(Type);
             }
             Source.playOnAwake = PlayOnAwake;
             Source.spatialBlend = 1;

@@ -28,7 +28,7 @@ namespace Dorrimex.Sound
             // Maps the 0–1 mixer volume onto the slider range, so with min 0 and max 100 a volume
             // of 0.5 gives 50. Setting value fires the listener, which writes the same volume
             // back.
-            var value = MonoSingleton<SfxManager>.Ins.GetVolume(Type) * (_silder.maxValue - _silder.minValue) + _silder.minValue;
+            var value = SfxManager.Ins.GetVolume(Type) * (_silder.maxValue - _silder.minValue) + _silder.minValue;
             _silder.value = value;
         }
 
@@ -36,7 +36,7 @@ namespace Dorrimex.Sound
         {
             // The inverse mapping. The slider's min and max must differ.
             volume = (volume - _silder.minValue) / (_silder.maxValue - _silder.minValue);
-            MonoSingleton<SfxManager>.Ins.SetVolume(Type, volume);
+            SfxManager.Ins.SetVolume(Type, volume);
         }
     }
 }
