@@ -70,10 +70,10 @@ public class SaveJson : ISave
         return data;
     }
 
-    private void SetJson(string moudle, JObject json)
+    private void SetJson(string module, JObject json)
     {
-        _saveJson[moudle] = json;
-        SetTextAsset(moudle, json.ToString());
+        _saveJson[module] = json;
+        SetTextAsset(module, json.ToString());
     }
 
     public void Set<T>(string module, string key, T value)
@@ -99,11 +99,11 @@ public class SaveJson : ISave
         return Get(_defaultModule, key, defaultValue);
     }
 
-    public void Delete(string moudule, string key)
+    public void Delete(string module, string key)
     {
-        var data = GetJson(moudule);
+        var data = GetJson(module);
         data.Remove(key);
-        SetJson(moudule, data);
+        SetJson(module, data);
     }
 
     public void Delete(string key)

@@ -36,9 +36,9 @@ public class SavePlayerPrefas : ISave
         return value;
     }
 
-    public void Delete(string moudule, string key)
+    public void Delete(string module, string key)
     {
-        var saveKey = moudule + "." + key;
+        var saveKey = module + "." + key;
         Delete(saveKey);
     }
 

@@ -19,10 +19,6 @@ namespace Dorrimex.Extension
 {
 }
 
-namespace Dorrimex.Extenssion
-{
-}
-
 namespace Dorrimex.UI.Tween.Internal
 {
 }

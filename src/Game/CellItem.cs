@@ -9,7 +9,7 @@ using Dorrimex.Sound;
 using Dorrimex.UI;
 using Dorrimex.UI.Tween;
 using Dorrimex.Inspector;
-using Dorrimex.Extenssion;
+using Dorrimex.Extension;
 using Dorrimex.Maths;
 using Dorrimex.Util;
 using Object = UnityEngine.Object;
@@ -470,8 +470,8 @@ namespace Game
                     var path = Lineboard.Ins.CurrentPath;
                     if (path.Count >= 2)
                     {
-                        var previewItem = path[path.Count - 2];
-                        if (previewItem.X != endItem.X && previewItem.Y != endItem.Y)
+                        var previousItem = path[path.Count - 2];
+                        if (previousItem.X != endItem.X && previousItem.Y != endItem.Y)
                         {
                             return;
                         }
@@ -582,18 +582,18 @@ namespace Game
 
         public IAStartItem Parent { get; set; }
 
-        public IList<IAStartItem> GetNeighbors(IAStartItem preview)
+        public IList<IAStartItem> GetNeighbors(IAStartItem previous)
         {
             // With no previous step given, the second-to-last cell of the current line is used, so
             // a bridge knows which way it was entered.
-            if (preview == null && ColorIndex > 0 && Lineboard.Ins.CurrentPath != null && Lineboard.Ins.CurrentPath.Count >= 2)
+            if (previous == null && ColorIndex > 0 && Lineboard.Ins.CurrentPath != null && Lineboard.Ins.CurrentPath.Count >= 2)
             {
-                preview = Lineboard.Ins.CurrentPath[Lineboard.Ins.CurrentPath.Count - 2];
+                previous = Lineboard.Ins.CurrentPath[Lineboard.Ins.CurrentPath.Count - 2];
             }
 
             // The list is cached for the cell's lifetime. A bridge with a known entry rebuilds it
             // every call, because its filter depends on that entry.
-            if (IsBridge && preview != null)
+            if (IsBridge && previous != null)
             {
                 _neighbors = null;
             }
@@ -668,9 +668,9 @@ namespace Game
 
                 // A bridge keeps only the neighbours in line with where the line came from, so the
                 // line goes straight through.
-                if (IsBridge && preview != null)
+                if (IsBridge && previous != null)
                 {
-                    var cur = preview as CellItem;
+                    var cur = previous as CellItem;
                     for (int i = _neighbors.Count - 1; i >= 0; i--)
                     {
                         var target = _neighbors[i] as CellItem;

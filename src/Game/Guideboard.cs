@@ -27,7 +27,7 @@ namespace Game
 		UIEventListener _uiEvent;
 		bool _allowNext;
 		bool _isMoving;
-		bool _isWaitForClck;
+		bool _isWaitForClick;
 		int _currentIndex;
 		List<Coroutine> _linkCoroutines;
 		protected override void Awake()
@@ -136,14 +136,14 @@ namespace Game
 			asyncTask.Execute(this);
         }
 
-		private int _index;
+		private int _colorIndex;
 		IEnumerator _linkLine(List<CellItem> path)
 		{	
 			// Cleared first so neither a tap nor the wait loop carries over from the previous
 			// path.
 			_allowNext = false;
 			_isMoving = true;
-			_isWaitForClck = false;
+			_isWaitForClick = false;
 			
 			yield return new WaitForSeconds(0.5f);
 			Indicator.SetActive(true);
@@ -156,7 +156,7 @@ namespace Game
 			// runs in the reverse order.
 			ExecuteEvents.Execute<IPointerDownHandler>(Lineboard.Ins.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
 			ExecuteEvents.Execute<IPointerDownHandler>(path.First().gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
-			_index = path[0].ColorIndex;
+			_colorIndex = path[0].ColorIndex;
 
 			for(var i = 0; i < path.Count - 1; i ++)
 			{
@@ -197,7 +197,7 @@ namespace Game
 			PlayHideAnima();
 			yield return new WaitForSeconds(0.16f);
 			Indicator.SetActive(false);
-			_isWaitForClck = true;
+			_isWaitForClick = true;
 			_currentIndex ++;
 
 			var timeWait = 0f;
@@ -215,7 +215,7 @@ namespace Game
 			}
 
 			_isMoving = false;
-			_isWaitForClck = false;
+			_isWaitForClick = false;
 			_allowNext = true;
 		}
 
@@ -224,10 +224,10 @@ namespace Game
 			if(!_allowNext)
 			{
 				// Taps count only after the pointer has finished a path and is waiting.
-				if(_isMoving && _isWaitForClck)
+				if(_isMoving && _isWaitForClick)
 				{
 					_isMoving = false;
-					_isWaitForClck = false;
+					_isWaitForClick = false;
 					_allowNext = true;
 				}
 			}

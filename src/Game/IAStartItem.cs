@@ -19,6 +19,6 @@ namespace Game
         int CalcH(IAStartItem end);
         int CalcF();
         AStarItemType GetAStarItemType();
-        IList<IAStartItem> GetNeighbors(IAStartItem preview);
+        IList<IAStartItem> GetNeighbors(IAStartItem previous);
     }
 }

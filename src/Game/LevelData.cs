@@ -133,7 +133,7 @@ namespace Game
             return ChapterIndex + 1 < Chapter.LevelList.Count ? Chapter.LevelList[ChapterIndex + 1] : null;
         }
 
-        public LevelData PreviewLevel()
+        public LevelData PreviousLevel()
         {
             return ChapterIndex > 0 ? Chapter.LevelList[ChapterIndex - 1] : null;
         }

@@ -48,10 +48,10 @@ namespace UI
                 // button shows.
                 if (GameModeBase.Ins.Phase != GamePhase.Gaming)
                     return;
-                LevelData level = Game.GameModeBase.Ins.Level.PreviewLevel();
+                LevelData level = Game.GameModeBase.Ins.Level.PreviousLevel();
                 if (level != null && !level.Lock)
                 {
-                    PreviewLevel();
+                    PreviousLevel();
                 }
             };
             UIEventListener.Get(BtnNext).onClick += (go, data) =>
@@ -136,8 +136,8 @@ namespace UI
             {
                 var nextLevel = level.NextLevel(); 
                 BtnNext.gameObject.SetActive(nextLevel != null);
-                var previewLevel = level.PreviewLevel(); 
-                BtnPreview.gameObject.SetActive(previewLevel != null); 
+                var previousLevel = level.PreviousLevel(); 
+                BtnPreview.gameObject.SetActive(previousLevel != null); 
             }
         }
 
@@ -209,10 +209,10 @@ namespace UI
                 }
             }
         }
-        public void PreviewLevel()
+        public void PreviousLevel()
         {
             {
-                Game.LevelData level = Game.GameModeBase.Ins.Level.PreviewLevel();
+                Game.LevelData level = Game.GameModeBase.Ins.Level.PreviousLevel();
                 if (level != null)
                 {
                     Game.GameModeBase.GetGameModeBase(Game.GameMode.Normal);

@@ -117,7 +117,7 @@ namespace UI
             ModeDesc.text = Chapter.Desc;
         }
 
-        public void Unlcok()
+        public void Unlock()
         {
             Chapter.UnLock();
             // The pooled unlock effect is parented to this button and returned to the pool in
@@ -156,7 +156,7 @@ namespace UI
                         }
                         // Unlocks before the deduction; the cost is read from the chapter, not
                         // from coins.
-                        Unlcok();
+                        Unlock();
                         GameClient.Client.Ins.Coin -= Chapter.UnlockValue;
                         GardeTor.Analysis.AnalysisManager.Instance.Event("TipsCostData", "UnlockMode", Chapter.Mode.ToString(), Chapter.UnlockValue);
                         RefreshChapter();

@@ -49,7 +49,7 @@ namespace Dorrimex.Sound
             SceneManager.sceneLoaded -= OnSceneLoaded;
         }
 
-        void OnSceneLoaded(Scene arg0, LoadSceneMode loadSceneMode)
+        void OnSceneLoaded(Scene scene, LoadSceneMode loadSceneMode)
         {
             Refresh();
         }

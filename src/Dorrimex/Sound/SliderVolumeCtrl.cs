@@ -8,7 +8,7 @@ namespace Dorrimex.Sound
     {
         public SfxType Type;
 
-        Slider _silder;
+        Slider _slider;
 
         /// <summary>
         /// A new event object replaces the slider's own event, so listeners set in the Inspector
@@ -16,11 +16,11 @@ namespace Dorrimex.Sound
         /// </summary>
         void Awake()
         {
-            _silder = GetComponent<Slider>();
+            _slider = GetComponent<Slider>();
             var sliderEvent = new Slider.SliderEvent();
-            UnityEngine.Events.UnityAction<float> onChange = _chanageVolume;
+            UnityEngine.Events.UnityAction<float> onChange = _changeVolume;
             sliderEvent.AddListener(onChange);
-            _silder.onValueChanged = sliderEvent;
+            _slider.onValueChanged = sliderEvent;
         }
 
         void OnEnable()
@@ -28,14 +28,14 @@ namespace Dorrimex.Sound
             // Maps the 0–1 mixer volume onto the slider range, so with min 0 and max 100 a volume
             // of 0.5 gives 50. Setting value fires the listener, which writes the same volume
             // back.
-            var value = SfxManager.Ins.GetVolume(Type) * (_silder.maxValue - _silder.minValue) + _silder.minValue;
-            _silder.value = value;
+            var value = SfxManager.Ins.GetVolume(Type) * (_slider.maxValue - _slider.minValue) + _slider.minValue;
+            _slider.value = value;
         }
 
-        void _chanageVolume(float volume)
+        void _changeVolume(float volume)
         {
             // The inverse mapping. The slider's min and max must differ.
-            volume = (volume - _silder.minValue) / (_silder.maxValue - _silder.minValue);
+            volume = (volume - _slider.minValue) / (_slider.maxValue - _slider.minValue);
             SfxManager.Ins.SetVolume(Type, volume);
         }
     }

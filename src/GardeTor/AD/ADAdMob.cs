@@ -24,7 +24,7 @@ namespace GardeTor.AD
 		/// Interstitial Attribute
 		/// </summary>
 		private InterstitialAd _interstitial;
-		private Coroutine _InterstitialCoroutine;
+		private Coroutine _interstitialCoroutine;
 		/// <summary>
 		/// Set when Show is called and cleared on close or by StopInterstitial. While it is set,
 		/// ShowInterstitial returns at once.
@@ -247,11 +247,11 @@ namespace GardeTor.AD
 
 			// A waiting coroutine is stopped and restarted, so at most one ShowInterstitialDelay
 			// waits at a time.
-			if (_InterstitialCoroutine != null) {
-				StopCoroutine (_InterstitialCoroutine);
-				_InterstitialCoroutine = null;
+			if (_interstitialCoroutine != null) {
+				StopCoroutine (_interstitialCoroutine);
+				_interstitialCoroutine = null;
 			}
-			_InterstitialCoroutine = StartCoroutine (ShowInterstitialDelay ());
+			_interstitialCoroutine = StartCoroutine (ShowInterstitialDelay ());
 		}
 
 		/// <summary>
@@ -282,9 +282,9 @@ namespace GardeTor.AD
 		public override void StopInterstitial ()
 		{
 			ADDebug.Log ("Interstitial Stop");
-			if (_InterstitialCoroutine != null) {
-				StopCoroutine (_InterstitialCoroutine);
-				_InterstitialCoroutine = null;
+			if (_interstitialCoroutine != null) {
+				StopCoroutine (_interstitialCoroutine);
+				_interstitialCoroutine = null;
 			}
 			// Only cancels the wait and clears the flag. Nothing is called on the ad itself.
 			_isInterstitialShowing = false;

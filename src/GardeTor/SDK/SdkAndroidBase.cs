@@ -25,8 +25,8 @@ namespace GardeTor.SDK
             {
                 return JIns;
             }
-            var unityPlayer = new AndroidJavaClass("com.gardetor.SDKManager");
-            JIns = unityPlayer.CallStatic<AndroidJavaObject>("getInstance");
+            var jClass = new AndroidJavaClass("com.gardetor.SDKManager");
+            JIns = jClass.CallStatic<AndroidJavaObject>("getInstance");
             return JIns;
         }
 
@@ -251,7 +251,7 @@ namespace GardeTor.SDK
 
         public override string GetUserID()
         {
-            return Invoke<string>("getUserID"); ;
+            return Invoke<string>("getUserID");
         }
 
         public override bool IsSupport(string method)
