@@ -32,8 +32,7 @@ public class SavePlayerPrefas : ISave
             return defaultValue;
         }
 
-        var value = saveValue.CastType<T>();
-        return value;
+        return saveValue.CastType<T>();
     }
 
     public void Delete(string module, string key)

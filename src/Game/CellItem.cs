@@ -520,14 +520,12 @@ namespace Game
         /// </summary>
         public int CalcG(IAStartItem start)
         {
-            var self = this;
-            var startItem = (start as CellItem);
-            var thisG = Math.Abs(self.X - startItem.X)
-                        + Math.Abs(self.Y - startItem.Y);
-            var parentG = self.Parent != null ? self.Parent.G : 0;
-            
-            var g = thisG + parentG;
-            return g;
+            var startItem = start as CellItem;
+            var thisG = Math.Abs(X - startItem.X)
+                        + Math.Abs(Y - startItem.Y);
+            var parentG = Parent != null ? Parent.G : 0;
+
+            return thisG + parentG;
         }
         /// <summary>
         /// H is the Manhattan distance to the end. Example: cell (1,1) and end (4,3) give 3 + 2 =
@@ -535,11 +533,9 @@ namespace Game
         /// </summary>
         public int CalcH(IAStartItem end)
         {
-            var self = this;
-            var endItem = (end as CellItem);
+            var endItem = end as CellItem;
 
-            var h = Math.Abs(self.X - endItem.X) + Math.Abs(self.Y - endItem.Y);
-            return h;
+            return Math.Abs(X - endItem.X) + Math.Abs(Y - endItem.Y);
         }
         public int CalcF()
         {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Game
@@ -128,7 +129,7 @@ namespace Game
             Lineboard.Ins.Init(level);
 
             // Rebuilt on every init so that paths from a previous level never remain.
-            Chessboard.Ins.Result = new System.Collections.Generic.Dictionary<int, System.Collections.Generic.List<CellItem>>();
+            Chessboard.Ins.Result = new Dictionary<int, List<CellItem>>();
             if (Level.Result != null)
             {
                 for (int i = 0; i < Level.Result.Count; i++)
@@ -137,7 +138,7 @@ namespace Game
                     // For example, "0,0,0,1,1,1" gives cells (0,0), (0,1) and (1,1).
                     var values = Level.Result[i].Split(',');
                     int colorIndex = -1;
-                    System.Collections.Generic.List<CellItem> result = null;
+                    List<CellItem> result = null;
                     for (int j = 0; j < values.Length; j += 2)
                     {
                         var x = values[j].CastType<int>();
@@ -149,7 +150,7 @@ namespace Game
                             // The path color comes from the first cell. Two entries that start on
                             // the same color are appended to one list.
                             colorIndex = cellItem.ColorIndex;
-                            result = Chessboard.Ins.Result.GetOrAdd(colorIndex, new System.Collections.Generic.List<CellItem>());
+                            result = Chessboard.Ins.Result.GetOrAdd(colorIndex, new List<CellItem>());
                         }
                         result.Add(cellItem);
                     }

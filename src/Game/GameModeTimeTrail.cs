@@ -50,8 +50,7 @@ namespace Game
                 var chapter = GameData.Ins.Chapters[UI.UITimeTrial.Ins.SelectChapterIndex];
                 // The key changes with the selected chapter, section and TimeLimit. For example, a
                 // 180 s limit ends in "_180_Solved", so each limit keeps its own best.
-                var key = "TimeTrail_" + chapter.Mode + "_" + chapter.SectionDesc[UI.UITimeTrial.Ins.SelectSectionIndex] + "_" + TimeLimit + "_Solved";
-                return key;
+                return "TimeTrail_" + chapter.Mode + "_" + chapter.SectionDesc[UI.UITimeTrial.Ins.SelectSectionIndex] + "_" + TimeLimit + "_Solved";
             }
         }
 
@@ -63,8 +62,7 @@ namespace Game
             get
             {
                 // int.MaxValue means no best has been saved yet.
-                var solved = SaveData.Get(BestSolvedKey, int.MaxValue);
-                return solved;
+                return SaveData.Get(BestSolvedKey, int.MaxValue);
             }
             set { SaveData.Set(BestSolvedKey, value); }
         }

@@ -148,15 +148,13 @@ namespace Game
 
 		public void PlayHideAnima()
 		{
-			var index = 0;
 			for(var i = 0; i < Lines.Count; i++)
 			{
 				var line = Lines[i];
 				// Staggers hiding over under 0.5 s, e.g. 4 lines get delays 0, 0.125, 0.25 and
 				// 0.375.
-				var delay = (index * 0.5f) / Lines.Count;
+				var delay = (i * 0.5f) / Lines.Count;
 				line.PlayHideAnima(delay);
-				index++;
 
 			}
 		}
@@ -168,7 +166,7 @@ namespace Game
 			var linkDict = Chessboard.Ins.Paths;
 			for(var i = 0; i < Chessboard.Ins.ItemList.Count; i++)
 			{
-				var item = Chessboard.Ins.ItemList[i] as CellItem;
+				var item = Chessboard.Ins.ItemList[i];
 				if(item != null)
 				{
 					if(item.BridgeItem != null)

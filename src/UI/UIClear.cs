@@ -44,8 +44,7 @@ namespace UI
             SoundManager.Ins.PlayWin();
             // The star effect plays only when MoveCount equals PathCount, e.g. 5 moves on a 5-path
             // level; 6 moves plays nothing.
-            bool max = (Game.GameModeBase.Ins.MoveCount == Game.GameModeBase.Ins.PathCount);
-            if (max)
+            if (Game.GameModeBase.Ins.MoveCount == Game.GameModeBase.Ins.PathCount)
             {
                 Effect_Xingxing.Play();
             }

@@ -14,9 +14,9 @@ namespace UI
 {
     public class UIGame : UIBehaviour<UIGame>
     {
-        public Game.Chessboard Chessboard;
-        public Game.Lineboard Lineboard;
-        public Game.Guideboard Guideboard;
+        public Chessboard Chessboard;
+        public Lineboard Lineboard;
+        public Guideboard Guideboard;
 
         public GameObject BtnPrompt;
         public GameObject BtnTip;
@@ -48,7 +48,7 @@ namespace UI
                 // button shows.
                 if (GameModeBase.Ins.Phase != GamePhase.Gaming)
                     return;
-                LevelData level = Game.GameModeBase.Ins.Level.PreviousLevel();
+                LevelData level = GameModeBase.Ins.Level.PreviousLevel();
                 if (level != null && !level.Lock)
                 {
                     PreviousLevel();
@@ -58,7 +58,7 @@ namespace UI
             {
                 if (GameModeBase.Ins.Phase != GamePhase.Gaming)
                     return;
-                LevelData level = Game.GameModeBase.Ins.Level.NextLevel();
+                LevelData level = GameModeBase.Ins.Level.NextLevel();
                 if (level != null && !level.Lock)
                 {
                     NextLevel();
@@ -69,12 +69,12 @@ namespace UI
                 // Back runs first so the screen closes in every mode; only non-TimeTrail modes
                 // rebuild the level list and jump to the chapter's page.
                 Back();                              
-                if(Game.GameModeBase.Ins.Mode == Game.GameMode.TimeTrail)
+                if(GameModeBase.Ins.Mode == GameMode.TimeTrail)
                 {
                     return;
                 }
-                UIRegular.Ins.InitLevelList(Game.GameModeBase.Ins.Level.Chapter);
-                UIRegular.Ins.JumpTo(Game.GameModeBase.Ins.Level.Chapter.ShowPageIndex);
+                UIRegular.Ins.InitLevelList(GameModeBase.Ins.Level.Chapter);
+                UIRegular.Ins.JumpTo(GameModeBase.Ins.Level.Chapter.ShowPageIndex);
             };
             UIEventListener.Get(BtnSetting).onClick += (go, data) => { UIOption.Ins.Show();};
         }
@@ -104,7 +104,7 @@ namespace UI
             RefreshGameStatus();
 
             // The guide runs only for chapter index 0 outside TimeTrail.
-            bool showGuide = (Game.GameModeBase.Ins.Level.ChapterIndex == 0&&Game.GameModeBase.Ins.Mode != GameMode.TimeTrail);
+            bool showGuide = (GameModeBase.Ins.Level.ChapterIndex == 0&&GameModeBase.Ins.Mode != GameMode.TimeTrail);
             Guideboard.gameObject.SetActive(showGuide);
             if (showGuide)
             {
@@ -117,7 +117,7 @@ namespace UI
         {
             // Chapter index 0 reads "Tutorial" only in Normal mode; otherwise the label is
             // 1-based, so index 0 shows "1".
-            if (Game.GameModeBase.Ins.Mode == GameMode.Normal && Game.GameModeBase.Ins.Level.ChapterIndex == 0)
+            if (GameModeBase.Ins.Mode == GameMode.Normal && GameModeBase.Ins.Level.ChapterIndex == 0)
             {
                 this.TextLevel.text = "Tutorial";                      
             }
@@ -127,7 +127,7 @@ namespace UI
             }
 
             this.TextRank.text = level.Width + "x" + level.Height;
-            if (Game.GameModeBase.Ins.Mode == GameMode.TimeTrail)
+            if (GameModeBase.Ins.Mode == GameMode.TimeTrail)
             {
                 BtnNext.gameObject.SetActive(false);
                 BtnPreview.gameObject.SetActive(false);
@@ -145,11 +145,11 @@ namespace UI
         {
             // In TimeTrail TextLevel shows the level count, overwriting what RefreshGameInfo
             // wrote; OnGameInit relies on calling this second.
-            TextBestLevelCount.gameObject.SetActive(Game.GameModeBase.Ins.Mode == GameMode.TimeTrail);
-            TextTime.gameObject.SetActive(Game.GameModeBase.Ins.Mode == GameMode.TimeTrail);
-            if (Game.GameModeBase.Ins.Mode == GameMode.TimeTrail)
+            TextBestLevelCount.gameObject.SetActive(GameModeBase.Ins.Mode == GameMode.TimeTrail);
+            TextTime.gameObject.SetActive(GameModeBase.Ins.Mode == GameMode.TimeTrail);
+            if (GameModeBase.Ins.Mode == GameMode.TimeTrail)
             {
-                GameModeTimeTrail gameMode = Game.GameModeBase.Ins as GameModeTimeTrail;
+                GameModeTimeTrail gameMode = GameModeBase.Ins as GameModeTimeTrail;
                 this.TextLevel.text = gameMode.LevelCount.ToString();
                 // int.MaxValue means no record yet and is shown as "-".
                 if (gameMode.BestSolved == int.MaxValue)
@@ -165,74 +165,67 @@ namespace UI
             else
             {
                 // int.MaxValue means no best yet, shown as "-".
-                if (Game.GameModeBase.Ins.BestMoveCount == int.MaxValue)
+                if (GameModeBase.Ins.BestMoveCount == int.MaxValue)
                 {
                     this.TextBest.text = "-";
                 }
                 else
                 {
-                    this.TextBest.text = Game.GameModeBase.Ins.BestMoveCount.ToString();
+                    this.TextBest.text = GameModeBase.Ins.BestMoveCount.ToString();
                 }
             }
-            {
-                this.TextFlow.text = Game.GameModeBase.Ins.CompletePathCount + "/" + Game.GameModeBase.Ins.PathCount;    
-            }
-            this.TextMove.text = Game.GameModeBase.Ins.MoveCount.ToString();            
+            this.TextFlow.text = GameModeBase.Ins.CompletePathCount + "/" + GameModeBase.Ins.PathCount;    
+            this.TextMove.text = GameModeBase.Ins.MoveCount.ToString();            
         }
         public void RefreshTime()
         {
             // The cast yields null outside TimeTrail, so this may only be called in that mode.
-            GameModeTimeTrail gameMode = Game.GameModeBase.Ins as GameModeTimeTrail;
+            GameModeTimeTrail gameMode = GameModeBase.Ins as GameModeTimeTrail;
             // Truncated to whole seconds, e.g. limit 120 and game time 45.7 give 74, shown as
             // "01:14".
             int totalLeftSeconds = (int)(gameMode.TimeLimit - gameMode.GameTime);
             int leftM = totalLeftSeconds / 60;
             int leftS = totalLeftSeconds % 60;
-            var rt = leftM.ToString("D2") + ":" + leftS.ToString("D2");
-            TextTime.text = rt;
+            TextTime.text = leftM.ToString("D2") + ":" + leftS.ToString("D2");
         }
 
         public void NextLevel()
         {
+            LevelData level = GameModeBase.Ins.Level.NextLevel();
+            if (level != null)
             {
-                Game.LevelData level = Game.GameModeBase.Ins.Level.NextLevel();
-                if (level != null)
-                {
-                    // The returned value is unused; the level is started through GameModeBase.Ins
-                    // afterwards.
-                    Game.GameModeBase.GetGameModeBase(Game.GameMode.Normal);
-                    GameModeBase.Ins.GameInit(level, () => { GameModeBase.Ins.GameStart(); });
-                }
-                else
-                {
-                    Debug.LogError("No next level");
-                }
+                // The returned value is unused; the level is started through GameModeBase.Ins
+                // afterwards.
+                GameModeBase.GetGameModeBase(GameMode.Normal);
+                GameModeBase.Ins.GameInit(level, () => { GameModeBase.Ins.GameStart(); });
+            }
+            else
+            {
+                Debug.LogError("No next level");
             }
         }
         public void PreviousLevel()
         {
+            LevelData level = GameModeBase.Ins.Level.PreviousLevel();
+            if (level != null)
             {
-                Game.LevelData level = Game.GameModeBase.Ins.Level.PreviousLevel();
-                if (level != null)
-                {
-                    Game.GameModeBase.GetGameModeBase(Game.GameMode.Normal);
-                    GameModeBase.Ins.GameInit(level, () => { GameModeBase.Ins.GameStart(); });
-                }
-                else
-                {
-                    Debug.LogError("No next level");
-                }
+                GameModeBase.GetGameModeBase(GameMode.Normal);
+                GameModeBase.Ins.GameInit(level, () => { GameModeBase.Ins.GameStart(); });
+            }
+            else
+            {
+                Debug.LogError("No next level");
             }
         }
 
         public void ShowTip()
         {
-            if (Game.GameModeBase.Ins.Phase != GamePhase.Gaming)
+            if (GameModeBase.Ins.Phase != GamePhase.Gaming)
                 return;
 
-            LevelData l = Game.GameModeBase.Ins.Level;
+            LevelData level = GameModeBase.Ins.Level;
             // Normal mode reports the level's own mode; other modes report the game mode.
-            string mode = Game.GameModeBase.Ins.Mode == GameMode.Normal?l.Mode.ToString(): Game.GameModeBase.Ins.Mode.ToString();
+            string mode = GameModeBase.Ins.Mode == GameMode.Normal?level.Mode.ToString(): GameModeBase.Ins.Mode.ToString();
             // With no coins a rewarded video is offered instead; only on success are coins added
             // and ShowTip called again to spend one. A failed or skipped video changes nothing.
             if (Client.Ins.Coin < 1)
@@ -243,8 +236,8 @@ namespace UI
                     if (ret)
                     {
                         AnalysisManager.Instance.Event("TipsOutputData", "Mode", mode,GameData.Ins.RewardVidoeAddCoin);
-                        AnalysisManager.Instance.Event("TipsOutputData", "Level", l.Key, GameData.Ins.RewardVidoeAddCoin);
-                        AnalysisManager.Instance.Event("TipsOutputData", "Size", l.Width + "x" + l.Height, GameData.Ins.RewardVidoeAddCoin);
+                        AnalysisManager.Instance.Event("TipsOutputData", "Level", level.Key, GameData.Ins.RewardVidoeAddCoin);
+                        AnalysisManager.Instance.Event("TipsOutputData", "Size", level.Width + "x" + level.Height, GameData.Ins.RewardVidoeAddCoin);
                         AnalysisManager.Instance.Event("RewardADData", "RewardADSuccess", "UIGame", 1);
 
                         Client.Ins.Coin += GameData.Ins.RewardVidoeAddCoin;
@@ -257,28 +250,28 @@ namespace UI
             SoundManager.Ins.PlayTips();
             Client.Ins.Coin--;
             AnalysisManager.Instance.Event("TipsCostData", "Mode", mode, 1);
-            AnalysisManager.Instance.Event("TipsCostData", "Level", l.Key, 1);
-            AnalysisManager.Instance.Event("TipsCostData", "Size", l.Width + "x" + l.Height, 1);
+            AnalysisManager.Instance.Event("TipsCostData", "Level", level.Key, 1);
+            AnalysisManager.Instance.Event("TipsCostData", "Size", level.Width + "x" + level.Height, 1);
 
 
             // Runs a frame later, so the phase is checked again; the coin is already deducted by
             // then.
             this.ExecuteNextFrame(() =>
             {
-                if (Game.GameModeBase.Ins.Phase != GamePhase.Gaming)
+                if (GameModeBase.Ins.Phase != GamePhase.Gaming)
                     return;
 
-                Dictionary<int, List<CellItem>> dic = Chessboard.Ins.Result;
-                if (dic == null)
+                Dictionary<int, List<CellItem>> solution = Chessboard.Ins.Result;
+                if (solution == null)
                     return;
                 // Only the first path that differs from the solution is redrawn per hint; the
                 // break stops after one.
-                foreach (var pair in dic)
+                foreach (var pair in solution)
                 {
                     int i = pair.Key;
                     List<CellItem> result = pair.Value;
-                    List<CellItem> paths = Chessboard.Ins.Paths[i];
-                    if (!LinkCore.CheckPathSame(result, paths))
+                    List<CellItem> path = Chessboard.Ins.Paths[i];
+                    if (!LinkCore.CheckPathSame(result, path))
                     {
                         Chessboard.Ins.ClearPath(i);
                         for (int j = 0; j < result.Count; j++)
@@ -288,12 +281,12 @@ namespace UI
                             // because two colours can cross there.
                             if (cell.Type == CellType.Path && cell.Status == CellStatus.Pass&&cell.ColorIndex != i&&!cell.IsBridge)
                             {
-                                List<CellItem> paths2 = Chessboard.Ins.Paths[cell.ColorIndex];
-                                int index = paths2.IndexOf(cell);
+                                List<CellItem> otherPath = Chessboard.Ins.Paths[cell.ColorIndex];
+                                int index = otherPath.IndexOf(cell);
                                 // Cuts the other colour's path back to the cell just before this
                                 // one, freeing it for the hinted path.
-                                CellItem cell2 = paths2[index - 1];
-                                Chessboard.Ins.RevertPath(cell.ColorIndex, cell2);
+                                CellItem previousCell = otherPath[index - 1];
+                                Chessboard.Ins.RevertPath(cell.ColorIndex, previousCell);
                             }
                             Chessboard.Ins.AddPath(i, cell);
                         }
@@ -305,38 +298,38 @@ namespace UI
                 
                 // A hint always counts as one move, even when every path already matched, and
                 // GameCheck may then end the level.
-                Game.GameModeBase.Ins.MoveCount++;
-                Game.GameModeBase.Ins.GameCheck();
+                GameModeBase.Ins.MoveCount++;
+                GameModeBase.Ins.GameCheck();
                     
             });
                                
         }
         public void ShowResult()
         {
-            if (Game.GameModeBase.Ins.Phase != GamePhase.Gaming)
+            if (GameModeBase.Ins.Phase != GamePhase.Gaming)
                 return;
 
             this.ExecuteNextFrame(() =>
             {
-                if (Game.GameModeBase.Ins.Phase != GamePhase.Gaming)
+                if (GameModeBase.Ins.Phase != GamePhase.Gaming)
                     return;
                 // Lays out the whole solution after clearing every path; it neither counts a move
                 // nor calls GameCheck.
-                Dictionary<int, List<CellItem>> dic = Chessboard.Ins.Result;
-                if (dic != null)
+                Dictionary<int, List<CellItem>> solution = Chessboard.Ins.Result;
+                if (solution != null)
                 {
-                Chessboard.Ins.ClearPath();
-                foreach (var pair in dic)
-                {
-                    int i = pair.Key;
-                    List<CellItem> result = pair.Value;
-                    for (int j = 0; j < result.Count; j++)
+                    Chessboard.Ins.ClearPath();
+                    foreach (var pair in solution)
                     {
-                        CellItem cell = result[j];
-                        Chessboard.Ins.AddPath(i, cell);
+                        int i = pair.Key;
+                        List<CellItem> result = pair.Value;
+                        for (int j = 0; j < result.Count; j++)
+                        {
+                            CellItem cell = result[j];
+                            Chessboard.Ins.AddPath(i, cell);
+                        }
+                        Chessboard.Ins.SetPathPassVisable(i, true);
                     }
-                    Chessboard.Ins.SetPathPassVisable(i, true);
-                }
                     Lineboard.Ins.RefreshLine();
                 }
 
@@ -345,16 +338,14 @@ namespace UI
 
         public void Refresh()
         {
-            if (Game.GameModeBase.Ins.Phase != GamePhase.Gaming)
+            if (GameModeBase.Ins.Phase != GamePhase.Gaming)
                 return;
             // Clears every path and sets moves back to zero; the best score is left as it is.
             Chessboard.Ins.ClearPath();
             Lineboard.Ins.RefreshLine();
-            Game.GameModeBase.Ins.MoveCount = 0;
+            GameModeBase.Ins.MoveCount = 0;
 
-            {
-                RefreshGameStatus();
-            }
+            RefreshGameStatus();
         }
 
         public void SwitchLight()

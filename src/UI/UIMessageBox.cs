@@ -19,7 +19,7 @@ namespace UI
         /// </summary>
         public override void Show()
         {
-            Dorrimex.UI.UIController.Ins.Tip.Show(this.UIName);
+            UIController.Ins.Tip.Show(this.UIName);
         }
 
         public void ShowMessage(string title, string text, System.Action onDone)

@@ -69,7 +69,7 @@ namespace UI
         public void OnEnable()
         {
             // Any stored volume above 0.5 counts as on; SetSE then snaps it to exactly 1 or 0.
-            var open = GameClient.Client.Ins.VolumeSE>0.5f;
+            var open = Client.Ins.VolumeSE>0.5f;
             SetSE(open);
         }
 
@@ -77,10 +77,10 @@ namespace UI
         {
             BtnSEOn.SetActive(open);
             BtnSEOff.SetActive(!open);
-            GameClient.Client.Ins.VolumeSE = open ? 1 : 0;
+            Client.Ins.VolumeSE = open ? 1 : 0;
             // One toggle drives both sound effects and music.
-            Dorrimex.Sound.SfxManager.Ins.SetVolume(Dorrimex.Sound.SfxType.SE, GameClient.Client.Ins.VolumeSE);
-            Dorrimex.Sound.SfxManager.Ins.SetVolume(Dorrimex.Sound.SfxType.BGM, GameClient.Client.Ins.VolumeSE);
+            Dorrimex.Sound.SfxManager.Ins.SetVolume(Dorrimex.Sound.SfxType.SE, Client.Ins.VolumeSE);
+            Dorrimex.Sound.SfxManager.Ins.SetVolume(Dorrimex.Sound.SfxType.BGM, Client.Ins.VolumeSE);
         }
     }
 }

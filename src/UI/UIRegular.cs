@@ -32,7 +32,7 @@ namespace UI
         public Pool LevelPool {get;set;}
         private const float _maxVelocity = 500f;
         [System.NonSerialized]
-        public List<UnityEngine.GameObject> PagePointList;
+        public List<GameObject> PagePointList;
         [System.NonSerialized]
         public ChapterData Chapter;
         [System.NonSerialized]
@@ -46,17 +46,17 @@ namespace UI
             base.Awake();
             Scroller.ClearRecycled();
             Scroller.Delegate = this;
-            Scroller.scrollerScrollingChanged += (delegate (EnhancedScroller scroller, bool scrolling)
+            Scroller.scrollerScrollingChanged += delegate (EnhancedScroller scroller, bool scrolling)
             {
                 // Requires Chapter set; these handlers use its section count.
                 SetPagePoint(Chapter.SectionList.Count, Scroller.GetCellViewIndexAtPosition(Scroller.ScrollPosition));
-            });
-            Scroller.scrollerSnapped += (delegate (EnhancedScroller scroller, int index, int dataIndex)
+            };
+            Scroller.scrollerSnapped += delegate (EnhancedScroller scroller, int index, int dataIndex)
             {
                 SetPagePoint(Chapter.SectionList.Count, index);
                 // Clears the snapping flag after each snap.
                 Scroller.snapping = false;
-            });
+            };
             Scroller.scrollerScrolled += ScrollerScrolled;
             UIEventListener.Get(BtnBack).onClick += delegate (GameObject go, UnityEngine.EventSystems.PointerEventData data)
             {
@@ -83,24 +83,21 @@ namespace UI
             // Reuses existing dots and creates only the missing ones, so dot count follows count.
             for (i = 0; i < count; i++)
             {
-                GameObject gameObject = null;
                 if (i >= PagePointList.Count)
                 {
                     var go = Instantiate(PagePointPrefab, PagePointTrans);
                     go.transform.ResetLocal();
                     PagePointList.Add(go);
                 }
-                gameObject = PagePointList[i];
-                var image = gameObject.GetComponent<Image>();
-                image.color = ((i == index) ? PagePointColorSelect : PagePointColorNormal);
+                var image = PagePointList[i].GetComponent<Image>();
+                image.color = i == index ? PagePointColorSelect : PagePointColorNormal;
                 image.gameObject.SetActive(true);
             }
             // Removes surplus dots left from a chapter with more sections; i stays put because
             // RemoveAt shifts the list.
             while (i < PagePointList.Count)
             {
-                var obj = PagePointList[i];
-                Destroy(obj);
+                Destroy(PagePointList[i]);
                 PagePointList.RemoveAt(i);
             }
         }
@@ -160,11 +157,11 @@ namespace UI
 
         public EnhancedScrollerCellView GetCellView(EnhancedScroller scroller, int dataIndex, int cellIndex)
         {
-            UILevelPage uilevelPage = scroller.GetCellView(UILevelPagePrefab) as UILevelPage;
-            uilevelPage.LevelPool = LevelPool;
-            uilevelPage.SetData(this, dataIndex, Chapter.SectionList[dataIndex]);
-            uilevelPage.gameObject.name = "Section " + dataIndex;
-            return uilevelPage;
+            UILevelPage uiLevelPage = scroller.GetCellView(UILevelPagePrefab) as UILevelPage;
+            uiLevelPage.LevelPool = LevelPool;
+            uiLevelPage.SetData(this, dataIndex, Chapter.SectionList[dataIndex]);
+            uiLevelPage.gameObject.name = "Section " + dataIndex;
+            return uiLevelPage;
         }
     }
 }

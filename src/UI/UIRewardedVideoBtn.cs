@@ -72,7 +72,7 @@ namespace UI
                 if (ret)
                 {
                     GameClient.Client.Ins.Coin += GameData.Ins.RewardVidoeAddCoin;
-                        GardeTor.Analysis.AnalysisManager.Instance.Event("RewardADData", "RewardADSuccess", UIName, 1);
+                    GardeTor.Analysis.AnalysisManager.Instance.Event("RewardADData", "RewardADSuccess", UIName, 1);
                     OnRewarded();
                     this.ExecuteDelay(() =>
                     {

@@ -48,9 +48,7 @@ namespace UI
             // Uses index 1 when nothing is saved for this Key.
             _index = SaveData.Get<int>(saveKey, 1);
 
-            var key = Key;
-            var index = _index;
-            Switch(key, index);
+            Switch(Key, _index);
         }
 
         public void OnDisable()

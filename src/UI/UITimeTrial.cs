@@ -71,15 +71,15 @@ namespace UI
         {
             for (var i = 0; i < BtnTimes.Count; i++)
             {
-                var tmp = BtnTimes[i];
+                var btn = BtnTimes[i];
 
                 var time = Times[i];
                 string msg = time / 60 + " minutes";
-                tmp.transform.Find("TimeText").GetComponent<Text>().text = msg;
+                btn.transform.Find("TimeText").GetComponent<Text>().text = msg;
 
                 // Each click handler has its own copy of time, because time is declared inside the
                 // loop body.
-                UIEventListener.Get(tmp).onClick += (go, data) =>
+                UIEventListener.Get(btn).onClick += (go, data) =>
                 {
                     UIGame.Ins.Show();
                     var mode = GameModeBase.GetGameModeBase(GameMode.TimeTrail) as GameModeTimeTrail;
@@ -128,12 +128,12 @@ namespace UI
                 // Time-trial chapters are not offered, but index keeps the position in the full
                 // Chapters list, so SelectChapterIndex always indexes GameData.Ins.Chapters.
                 if (chapter.Mode == LevelModeType.TimeTrial) continue;
-                var tmp = Instantiate(UITimeModeBtnPrefab, ModeBtnTrans);
-                var image = tmp.GetComponent<Image>();
+                var btn = Instantiate(UITimeModeBtnPrefab, ModeBtnTrans);
+                var image = btn.GetComponent<Image>();
                 image.color = chapter.BackColor;
-                SetBtnText(tmp, chapter.Name);
+                SetBtnText(btn, chapter.Name);
                 var index = i;
-                UIEventListener.Get(tmp).onClick += (o, data) =>
+                UIEventListener.Get(btn).onClick += (o, data) =>
                 {
                     _isModeOpen = false;
                     ModeBtnMask.gameObject.SetActive(false);
@@ -164,10 +164,10 @@ namespace UI
             for (var i = 0; i < GameData.Ins.Chapters[SelectChapterIndex].SectionList.Count; i++)
             {
                 var chapter = GameData.Ins.Chapters[SelectChapterIndex];
-                var tmp = Instantiate(UITimeRankBtnPrefab, RankBtnTrans);
-                SetBtnText(tmp, chapter.SectionDesc[i]);
+                var btn = Instantiate(UITimeRankBtnPrefab, RankBtnTrans);
+                SetBtnText(btn, chapter.SectionDesc[i]);
                 var index = i;
-                UIEventListener.Get(tmp).onClick += (o, data) =>
+                UIEventListener.Get(btn).onClick += (o, data) =>
                 {
                     _isRankOpen = false;
                     ModeBtnMask.gameObject.SetActive(false);
@@ -192,25 +192,25 @@ namespace UI
             var chapter = GameData.Ins.Chapters[SelectChapterIndex];
             for (var i = 0; i < BtnTimes.Count; i++)
             {
-                var tmp = BtnTimes[i];
+                var btn = BtnTimes[i];
                 var time = Times[i];
                 string msg = time / 60 + " minutes";
-                tmp.transform.Find("TimeText").GetComponent<Text>().text = msg;
+                btn.transform.Find("TimeText").GetComponent<Text>().text = msg;
                 // The key is built from mode, section description and time limit; changing this
                 // format hides counts saved under the old keys.
                 var saveKey = "TimeTrail_" + chapter.Mode + "_" + chapter.SectionDesc[SelectSectionIndex] + "_" + Times[i] + "_Solved";
                 // int.MaxValue is the marker for "no result saved", and it shows as "-".
                 var solved = SaveData.Get<int>(saveKey, int.MaxValue);
-                string msg2 = string.Empty;
+                string solvedMsg;
                 if (solved != int.MaxValue)
                 {
-                    msg2 = solved + " Solved";
+                    solvedMsg = solved + " Solved";
                 }
                 else
                 {
-                    msg2 = "-";
+                    solvedMsg = "-";
                 }
-                tmp.transform.Find("SolvedText").GetComponent<Text>().text = msg2;
+                btn.transform.Find("SolvedText").GetComponent<Text>().text = solvedMsg;
             }
         }
     }

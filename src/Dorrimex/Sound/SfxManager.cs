@@ -121,8 +121,7 @@ namespace Dorrimex.Sound
 
         public float GetVolume()
         {
-            var volume = Mixer.GetVolume("Master");
-            return volume;
+            return Mixer.GetVolume("Master");
         }
 
         /// <summary>
@@ -136,8 +135,7 @@ namespace Dorrimex.Sound
 
         public float GetVolume(SfxType type)
         {
-            var volume = Mixer.GetVolume(type.ToString());
-            return volume;
+            return Mixer.GetVolume(type.ToString());
         }
 
         public void PlayOneShot(SfxEnum sound)

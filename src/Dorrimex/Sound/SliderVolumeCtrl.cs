@@ -18,8 +18,7 @@ namespace Dorrimex.Sound
         {
             _slider = GetComponent<Slider>();
             var sliderEvent = new Slider.SliderEvent();
-            UnityEngine.Events.UnityAction<float> onChange = _changeVolume;
-            sliderEvent.AddListener(onChange);
+            sliderEvent.AddListener(_changeVolume);
             _slider.onValueChanged = sliderEvent;
         }
 
@@ -28,8 +27,7 @@ namespace Dorrimex.Sound
             // Maps the 0–1 mixer volume onto the slider range, so with min 0 and max 100 a volume
             // of 0.5 gives 50. Setting value fires the listener, which writes the same volume
             // back.
-            var value = SfxManager.Ins.GetVolume(Type) * (_slider.maxValue - _slider.minValue) + _slider.minValue;
-            _slider.value = value;
+            _slider.value = SfxManager.Ins.GetVolume(Type) * (_slider.maxValue - _slider.minValue) + _slider.minValue;
         }
 
         void _changeVolume(float volume)
